@@ -2466,6 +2466,7 @@ namespace Honor_in_Vengeance_II
                 bigExplosionSmokeParticles.SetCamera(camera.View, camera.Projection);
                 biggestExplosionSmokeParticles.SetCamera(camera.View, camera.Projection);
                 smokePlumeParticles.SetCamera(camera.View, camera.Projection);
+                projectileTrailParticles.SetCamera(camera.View, camera.Projection);
 
                 // Player Ship
                 if (ship.health > 0)
