@@ -15,6 +15,7 @@ namespace SpaceShooter.Tests
         public AudioManagerTests()
         {
             // Loads the settings, wave bank and sound bank that the XACT stand-in wrote.
+            Sound.Restart();
             AudioManager.InitializeAudio();
         }
 

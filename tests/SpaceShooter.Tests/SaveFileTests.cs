@@ -23,6 +23,7 @@ namespace SpaceShooter.Tests
         public SaveFileTests()
         {
             Environment.SetEnvironmentVariable("SPACESHOOTER_SAVES", root);
+            Sound.Restart();
             AudioManager.InitializeAudio();
             SharedSaveDevice device = new SharedSaveDevice();
             device.PromptForDevice();
