@@ -1,7 +1,8 @@
 // Stand-in for the Xbox 360 controller: an SDL virtual game controller attached inside the game
 // process, which MonoGame's GamePad reports like a plugged-in pad (PlayerIndex.One when it is the
 // only one). Its controls are set by Set, and by lines on standard input, one control a line:
-// a name and a value, such as "Start 1", "Start 0", "LeftX -0.5" or "RightTrigger 1".
+// a name and a value, such as "Start 1", "Start 0", "LeftX -0.5" or "RightTrigger 1";
+// "Connected 0" unplugs the pad and "Connected 1" plugs it in again.
 using System;
 using System.Globalization;
 using System.IO;
@@ -21,9 +22,13 @@ namespace Stubs
         static readonly string[] axisNames = { "LeftX", "LeftY", "RightX", "RightY", "LeftTrigger", "RightTrigger" };
 
         static IntPtr joystick;
+        static int deviceIndex;
 
         [DllImport(Sdl)]
         static extern int SDL_JoystickAttachVirtual(int type, int axes, int buttons, int hats);
+
+        [DllImport(Sdl)]
+        static extern int SDL_JoystickDetachVirtual(int deviceIndex);
 
         [DllImport(Sdl)]
         static extern IntPtr SDL_JoystickOpen(int deviceIndex);
@@ -44,7 +49,8 @@ namespace Stubs
         public static void Attach()
         {
             // 1 is SDL's game controller type.
-            joystick = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, axisNames.Length, buttonNames.Length, 0));
+            deviceIndex = SDL_JoystickAttachVirtual(1, axisNames.Length, buttonNames.Length, 0);
+            joystick = SDL_JoystickOpen(deviceIndex);
             Set("LeftTrigger", 0);
             Set("RightTrigger", 0);
         }
@@ -56,7 +62,18 @@ namespace Stubs
         public static void Set(string control, float value)
         {
             int axis = Array.IndexOf(axisNames, control);
-            if (axis >= 4)
+            if (control == "Connected")
+            {
+                if (value != 0)
+                {
+                    Attach();
+                }
+                else
+                {
+                    SDL_JoystickDetachVirtual(deviceIndex);
+                }
+            }
+            else if (axis >= 4)
             {
                 // A released trigger sits at SDL's lowest axis value.
                 SDL_JoystickSetVirtualAxis(joystick, axis, (short)(Math.Clamp(value, 0, 1) * 65535 - 32768));
@@ -96,7 +113,7 @@ namespace Stubs
             {
                 string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 float value;
-                if (words.Length == 2 && (Array.IndexOf(buttonNames, words[0]) >= 0 || Array.IndexOf(axisNames, words[0]) >= 0) && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                if (words.Length == 2 && (Array.IndexOf(buttonNames, words[0]) >= 0 || Array.IndexOf(axisNames, words[0]) >= 0 || words[0] == "Connected") && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                 {
                     Set(words[0], value);
                 }
