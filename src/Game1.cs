@@ -406,6 +406,15 @@ namespace Honor_in_Vengeance_II
 
             Laserbolts.load_and_assign_effects(this.Content, laser, laserShader);
 
+            // The enemy fighters are drawn by DrawModelHardwareInstancing, whose technique only
+            // the instancing effect has.
+            Effect instancedModelEffect = Content.Load<Effect>(@"Shaders\InstancedModel");
+
+            foreach (ModelMeshPart part in new[] { cobra, xarian, glider }.SelectMany(model => model.Meshes).SelectMany(mesh => mesh.MeshParts))
+            {
+                part.Effect = instancedModelEffect;
+            }
+
             // The transition targets match the back buffer size and include depth, because 3D
             // scenes are captured into them.
             transitionRenderTargetOne = new RenderTarget2D(graphics.GraphicsDevice, pp.BackBufferWidth, pp.BackBufferHeight, false, SurfaceFormat.Color, DepthFormat.Depth24Stencil8);
