@@ -2,7 +2,6 @@ using System;
 using Honor_in_Vengeance_II;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Graphics.PackedVector;
 using Xunit;
 
 namespace SpaceShooter.Tests
@@ -249,12 +248,13 @@ namespace SpaceShooter.Tests
             parameters["EndSize"].SetValue(Vector2.One);
             parameters["Texture"].SetValue(Texture(Color.White));
 
-            // One particle from the origin at one unit a second, added at time 0.
+            // One particle from the origin at one unit a second, added at time 0. The corners are
+            // packed by hand: on .NET 9 and later, new Short2(-1, y) packs -1 as 0.
             ParticleVertex[] particle = new ParticleVertex[4];
-            Short2[] corners = { new Short2(-1, -1), new Short2(1, -1), new Short2(1, 1), new Short2(-1, 1) };
+            uint[] corners = { 0xFFFFFFFF, 0xFFFF0001, 0x00010001, 0x0001FFFF };
             for (int i = 0; i < 4; i++)
             {
-                particle[i].Corner = corners[i];
+                particle[i].Corner.PackedValue = corners[i];
                 particle[i].Velocity = Vector3.Right;
             }
 
@@ -264,8 +264,9 @@ namespace SpaceShooter.Tests
                 device.DrawUserIndexedPrimitives(PrimitiveType.TriangleList, particle, 0, 4, new short[] { 0, 1, 2, 0, 2, 3 }, 0, 2, ParticleVertex.VertexDeclaration);
             });
 
-            // Two units right of the origin after two seconds; nothing is left at the origin.
-            Assert.Equal(255, result[8 * 32 + 24].R);
+            // A unit square two units right of the origin after two seconds, nothing at the origin.
+            Assert.Equal(255, result[6 * 32 + 22].R);
+            Assert.Equal(255, result[9 * 32 + 25].R);
             Assert.Equal(Color.Black, result[8 * 32 + 16]);
         }
     }
