@@ -146,7 +146,7 @@ namespace SpaceShooter.Tests
         }
 
         [Fact]
-        public void TransitionKeepsTheNewScreenWhereTheControlTextureIsBelowThePosition()
+        public void TransitionMasksTheNewScreenOutWhereTheControlTextureIsBelowThePosition()
         {
             Effect transition = game.Content.Load<Effect>(@"Shaders\TransitionEffect");
             Texture2D control = Texture(new Color(50, 50, 50), new Color(200, 200, 200));
@@ -164,8 +164,8 @@ namespace SpaceShooter.Tests
                 spriteBatch.End();
             });
 
-            Assert.Equal(Color.White, result[0]);
-            Assert.Equal(Color.Black, result[1]);
+            Assert.Equal(Color.Black, result[0]);
+            Assert.Equal(Color.White, result[1]);
         }
 
         [Fact]
