@@ -50,12 +50,14 @@ namespace Honor_in_Vengeance_II
 
             particles = new ParticleVertex[settings.MaxParticles * 4];
 
+            // The corners (-1, -1), (1, -1), (1, 1) and (-1, 1), packed by hand with X in the low
+            // half: on .NET 9 and later MonoGame's Short2 constructor packs -1 as 0.
             for (int i = 0; i < settings.MaxParticles; i++)
             {
-                particles[i * 4 + 0].Corner = new Short2(-1, -1);
-                particles[i * 4 + 1].Corner = new Short2(1, -1);
-                particles[i * 4 + 2].Corner = new Short2(1, 1);
-                particles[i * 4 + 3].Corner = new Short2(-1, 1);
+                particles[i * 4 + 0].Corner.PackedValue = 0xFFFFFFFF;
+                particles[i * 4 + 1].Corner.PackedValue = 0xFFFF0001;
+                particles[i * 4 + 2].Corner.PackedValue = 0x00010001;
+                particles[i * 4 + 3].Corner.PackedValue = 0x0001FFFF;
             }
         }
 
