@@ -920,6 +920,8 @@ namespace Honor_in_Vengeance_II
                                 visuals.missilesAvailable = visuals.checkpointMissilesAvailable;
                                 visuals.invincibilityAvailable = visuals.checkpointInvincibilityAvailable;
                                 StoryManager.startedFromCheckpoint = true;
+                                // The continued checkpoint is the one a retry goes back to.
+                                StoryManager.newCheckpoint = true;
 
                                 StoryManager.ResetVOData();
 
