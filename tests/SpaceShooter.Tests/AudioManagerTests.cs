@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -17,12 +16,6 @@ namespace SpaceShooter.Tests
             // Loads the settings, wave bank and sound bank that the XACT stand-in wrote.
             Sound.Restart();
             AudioManager.InitializeAudio();
-        }
-
-        // The cues XACT is playing, newest last (MonoGame keeps them in an internal list).
-        static List<Cue> ActiveCues()
-        {
-            return (List<Cue>)typeof(AudioEngine).GetField("ActiveCues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AudioManager.engine);
         }
 
         static float MusicVolume()
@@ -59,26 +52,26 @@ namespace SpaceShooter.Tests
             foreach (string ship in new[] { "ghoul", "numa", "jarter" })
             {
                 AudioManager.PlayLaserSoundEffect(ship);
-                Assert.Equal("spacesfx_" + ship + "laser", ActiveCues().Last().Name);
+                Assert.Equal("spacesfx_" + ship + "laser", Sound.ActiveCues().Last().Name);
                 AudioManager.StartPlayerEngine(ship);
-                Assert.Equal("spacesfx_" + ship + "engine", ActiveCues().Last().Name);
+                Assert.Equal("spacesfx_" + ship + "engine", Sound.ActiveCues().Last().Name);
             }
-            Assert.Single(ActiveCues(), cue => cue.Name.EndsWith("engine"));
+            Assert.Single(Sound.ActiveCues(), cue => cue.Name.EndsWith("engine"));
 
             string[] enemies = { "cobra", "xarian", "glider" };
             for (int i = 0; i < enemies.Length; i++)
             {
                 AudioManager.PlayEnemyLaserSoundEffect(enemies[i], new Vector3(5000, 0, 0), Vector3.Zero);
-                Assert.Equal("spacesfx_enemylaser" + (i + 1), ActiveCues().Last().Name);
+                Assert.Equal("spacesfx_enemylaser" + (i + 1), Sound.ActiveCues().Last().Name);
             }
 
             AudioManager.PlayAllyFormationChange(true, true, true);
-            Assert.Equal("castorbreakformation", ActiveCues().Last().Name);
+            Assert.Equal("castorbreakformation", Sound.ActiveCues().Last().Name);
             AudioManager.PlayAllyFormationChange(false, true, false);
-            Assert.Equal("corvusformup", ActiveCues().Last().Name);
+            Assert.Equal("corvusformup", Sound.ActiveCues().Last().Name);
 
             AudioManager.Play3DExplosionSoundEffect(Vector3.One, Vector3.Zero);
-            Assert.Equal("spacesfx_explosion2", ActiveCues().Last().Name);
+            Assert.Equal("spacesfx_explosion2", Sound.ActiveCues().Last().Name);
         }
 
         [Fact]
@@ -120,7 +113,7 @@ namespace SpaceShooter.Tests
 
             Assert.False(AudioManager.VO.IsPlaying);
             Assert.False(AudioManager.music.IsPlaying);
-            Assert.True(ActiveCues().Single(cue => cue.Name == "spacesfx_ghoulengine").IsPlaying);
+            Assert.True(Sound.ActiveCues().Single(cue => cue.Name == "spacesfx_ghoulengine").IsPlaying);
         }
     }
 }

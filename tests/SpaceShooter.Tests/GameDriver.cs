@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using Honor_in_Vengeance_II;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Stubs;
@@ -60,6 +61,9 @@ namespace SpaceShooter.Tests
         public void Dispose()
         {
             Game.Dispose();
+            // The tests after this one start signed out and in trial, as a new process does.
+            Array.Clear(Gamer.SignedInGamers.gamers);
+            Guide.IsTrialMode = true;
             if (Directory.Exists(SaveRoot))
             {
                 Directory.Delete(SaveRoot, true);

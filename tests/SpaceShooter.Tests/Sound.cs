@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Reflection;
+using Honor_in_Vengeance_II;
 using Microsoft.Xna.Framework.Audio;
 
 namespace SpaceShooter.Tests
@@ -12,6 +14,14 @@ namespace SpaceShooter.Tests
         public static void Restart()
         {
             typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+        }
+
+        /// <summary>
+        /// The cues XACT is playing, newest last (MonoGame keeps them in an internal list).
+        /// </summary>
+        public static List<Cue> ActiveCues()
+        {
+            return (List<Cue>)typeof(AudioEngine).GetField("ActiveCues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AudioManager.engine);
         }
     }
 }
