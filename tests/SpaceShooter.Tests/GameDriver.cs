@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using Honor_in_Vengeance_II;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Stubs;
@@ -41,6 +42,7 @@ namespace SpaceShooter.Tests
         public readonly Game1 Game;
         public readonly string SaveRoot = Path.Combine(Path.GetTempPath(), "saves-" + Guid.NewGuid());
         readonly List<Keys> keys = new List<Keys>();
+        readonly Action pumpEvents;
 
         public GameDriver()
         {
@@ -48,6 +50,9 @@ namespace SpaceShooter.Tests
             {
                 field.SetValue(null, value is Array array ? array.Clone() : value);
             }
+            // Nobody is signed in on a new process; the stand-in keeps its profiles in a
+            // readonly static.
+            Array.Clear(Gamer.SignedInGamers.gamers);
             Environment.SetEnvironmentVariable("SPACESHOOTER_SAVES", SaveRoot);
             Sound.Restart();
             SetKeys();
@@ -55,6 +60,8 @@ namespace SpaceShooter.Tests
             Game = new Game1();
             VirtualGamePad.Attach();
             Game.RunOneFrame();
+            object platform = typeof(Game).GetField("Platform", Any).GetValue(Game);
+            pumpEvents = platform.GetType().GetMethod("SdlRunLoop", Any).CreateDelegate<Action>(platform);
         }
 
         public void Dispose()
@@ -70,8 +77,18 @@ namespace SpaceShooter.Tests
         {
             for (int i = 0; i < count; i++)
             {
-                Game.RunOneFrame();
+                Step();
             }
+        }
+
+        /// <summary>
+        /// One turn of Game.Run's loop: SDL's events (a pad plugged in or out) are handled before
+        /// the frame, which RunOneFrame alone does not do.
+        /// </summary>
+        void Step()
+        {
+            pumpEvents();
+            Game.RunOneFrame();
         }
 
         /// <summary>
@@ -81,7 +98,7 @@ namespace SpaceShooter.Tests
         {
             for (int i = 0; i < frames && !condition(); i++)
             {
-                Game.RunOneFrame();
+                Step();
             }
             if (!condition())
             {
