@@ -20,7 +20,7 @@ namespace SpaceShooter.Tests
         }
 
         // The cues XACT is playing, newest last (MonoGame keeps them in an internal list).
-        static List<Cue> ActiveCues()
+        internal static List<Cue> ActiveCues()
         {
             return (List<Cue>)typeof(AudioEngine).GetField("ActiveCues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AudioManager.engine);
         }
