@@ -224,9 +224,9 @@ namespace SpaceShooter.Tests
                     ("transitionMenuToAwards", "transitionAwardsToMenu", "transitionControlTextureDissolve"),
                 })
                 {
-                    Select(game, "A");
+                    game.Press("A", 1);
                     Wipe(game, there, control);
-                    Select(game, "B");
+                    game.Press("B", 1);
                     Wipe(game, back, control);
                     game.Press("DPadUp");
                     game.Press("DPadUp");
@@ -255,7 +255,7 @@ namespace SpaceShooter.Tests
             through(game, "transitionLevelToIntro");
             // The A that started the game must be seen released in the intro before A skips it.
             game.Frames(2);
-            Select(game, "A");
+            game.Press("A", 1);
             through(game, "transitionIntroToGame");
             Assert.Equal("gameMode", game.Mode);
         }
@@ -263,17 +263,6 @@ namespace SpaceShooter.Tests
         static void Wait(GameDriver game, string transition)
         {
             game.Until(() => !game.Get<bool>(transition), 200, transition);
-        }
-
-        /// <summary>
-        /// A press and release, leaving the transition it starts at its first frame.
-        /// </summary>
-        static void Select(GameDriver game, string button)
-        {
-            VirtualGamePad.Set(button, 1);
-            game.Frames(1);
-            VirtualGamePad.Set(button, 0);
-            game.Frames(1);
         }
 
         /// <summary>
