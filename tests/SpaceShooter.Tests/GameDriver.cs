@@ -42,6 +42,7 @@ namespace SpaceShooter.Tests
         public readonly Game1 Game;
         public readonly string SaveRoot = Path.Combine(Path.GetTempPath(), "saves-" + Guid.NewGuid());
         readonly List<Keys> keys = new List<Keys>();
+        readonly Action pumpEvents;
 
         public GameDriver()
         {
@@ -56,12 +57,15 @@ namespace SpaceShooter.Tests
             Game = new Game1();
             VirtualGamePad.Attach();
             Game.RunOneFrame();
+            object platform = typeof(Game).GetField("Platform", Any).GetValue(Game);
+            pumpEvents = platform.GetType().GetMethod("SdlRunLoop", Any).CreateDelegate<Action>(platform);
         }
 
         public void Dispose()
         {
             Game.Dispose();
-            // The tests after this one start signed out and in trial, as a new process does.
+            // The tests after this one start signed out and in trial, as a new process does (the
+            // stand-in keeps its profiles in a readonly static, which the reset skips).
             Array.Clear(Gamer.SignedInGamers.gamers);
             Guide.IsTrialMode = true;
             if (Directory.Exists(SaveRoot))
@@ -74,8 +78,18 @@ namespace SpaceShooter.Tests
         {
             for (int i = 0; i < count; i++)
             {
-                Game.RunOneFrame();
+                Step();
             }
+        }
+
+        /// <summary>
+        /// One turn of Game.Run's loop: SDL's events (a pad plugged in or out) are handled before
+        /// the frame, which RunOneFrame alone does not do.
+        /// </summary>
+        void Step()
+        {
+            pumpEvents();
+            Game.RunOneFrame();
         }
 
         /// <summary>
@@ -85,7 +99,7 @@ namespace SpaceShooter.Tests
         {
             for (int i = 0; i < frames && !condition(); i++)
             {
-                Game.RunOneFrame();
+                Step();
             }
             if (!condition())
             {
