@@ -60,6 +60,8 @@ namespace SpaceShooter.Tests
         public void Dispose()
         {
             Game.Dispose();
+            // The profiles are no static field's value; the next process starts signed out.
+            Array.Clear(Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers.gamers);
             if (Directory.Exists(SaveRoot))
             {
                 Directory.Delete(SaveRoot, true);
