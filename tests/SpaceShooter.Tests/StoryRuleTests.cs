@@ -33,6 +33,12 @@ namespace SpaceShooter.Tests
             StoryManager.ManageCampaign(enemiesDestroyedThisLevel, allies);
         }
 
+        static void Expect(int checkpoint, string voiceOver)
+        {
+            Assert.Equal(checkpoint, StoryManager.currentCheckpoint);
+            Assert.Equal(voiceOver, AudioManager.VO.Name);
+        }
+
         /// <summary>
         /// The voice-over has played out (the placeholder waves last a second).
         /// </summary>
@@ -46,23 +52,20 @@ namespace SpaceShooter.Tests
         {
             StoryManager.currentCheckpoint = 11;
             Step();
-            Assert.Equal(12, StoryManager.currentCheckpoint);
-            Assert.Equal("2", AudioManager.VO.Name);
+            Expect(12, "2");
 
             LevelScenery.lookoutTowerBottomDestroyed = true;
             Step(36);
             Assert.Equal(12, StoryManager.currentCheckpoint);
             Assert.False(LevelScenery.lookoutTowerBottomDestroyed);
             Step(37);
-            Assert.Equal(13, StoryManager.currentCheckpoint);
-            Assert.Equal("3", AudioManager.VO.Name);
+            Expect(13, "3");
 
             Step(37);
             Assert.Equal(13, StoryManager.currentCheckpoint);
             LevelScenery.lookoutTowerBottomDestroyed = true;
             Step(37);
-            Assert.Equal(14, StoryManager.currentCheckpoint);
-            Assert.Equal("4", AudioManager.VO.Name);
+            Expect(14, "4");
 
             for (int update = 1; update < 5999; update++)
             {
@@ -70,8 +73,7 @@ namespace SpaceShooter.Tests
             }
             Assert.Equal(14, StoryManager.currentCheckpoint);
             Step(37);
-            Assert.Equal(15, StoryManager.currentCheckpoint);
-            Assert.Equal("5", AudioManager.VO.Name);
+            Expect(15, "5");
             Assert.Equal(-10, AudioManager.musicFadeVolume);
 
             Step(37);
@@ -87,8 +89,7 @@ namespace SpaceShooter.Tests
             StoryManager.currentCheckpoint = 21;
             AudioManager.SelectLevelMusic(2);
             Step();
-            Assert.Equal(22, StoryManager.currentCheckpoint);
-            Assert.Equal("6", AudioManager.VO.Name);
+            Expect(22, "6");
             Assert.False(AudioManager.music.IsPlaying);
             VoiceOverEnds();
             Step();
@@ -109,15 +110,13 @@ namespace SpaceShooter.Tests
             Assert.Equal(23, StoryManager.currentCheckpoint);
             VoiceOverEnds();
             Step(49);
-            Assert.Equal(24, StoryManager.currentCheckpoint);
-            Assert.Equal("10", AudioManager.VO.Name);
+            Expect(24, "10");
 
             Step(49);
             Assert.Equal(24, StoryManager.currentCheckpoint);
             StoryManager.transportsDestroyed = true;
             Step(49);
-            Assert.Equal(25, StoryManager.currentCheckpoint);
-            Assert.Equal("11", AudioManager.VO.Name);
+            Expect(25, "11");
 
             // Voice-over 12 follows 11 only while the second wingman flies.
             VoiceOverEnds();
@@ -138,12 +137,10 @@ namespace SpaceShooter.Tests
             StoryManager.currentCheckpoint = 31;
             AudioManager.SelectLevelMusic(3);
             Step();
-            Assert.Equal(32, StoryManager.currentCheckpoint);
-            Assert.Equal("13", AudioManager.VO.Name);
+            Expect(32, "13");
             StoryManager.ursaDestroyed = true;
             Step();
-            Assert.Equal(33, StoryManager.currentCheckpoint);
-            Assert.Equal("14", AudioManager.VO.Name);
+            Expect(33, "14");
 
             Step();
             Assert.Equal("14", AudioManager.VO.Name);
