@@ -61,6 +61,69 @@ namespace SpaceShooter.Tests
             pumpEvents = platform.GetType().GetMethod("SdlRunLoop", Any).CreateDelegate<Action>(platform);
         }
 
+        /// <summary>
+        /// Writes save slot one in the 38-line save format: the twelve progress values (levels
+        /// unlocked, checkpoint, ship, kills, kills and shots this level, the two wingmen, the
+        /// three power-ups, the meter), then the 25 award and level flags and the tutorial flag,
+        /// true at the given indexes (7 is awardEight100Enemies, 18 playerNeverDied).
+        /// </summary>
+        public void WriteSlotOne(string progress, params int[] flagsSet)
+        {
+            string folder = Path.Combine(SaveRoot, GameData.containerName);
+            Directory.CreateDirectory(folder);
+            IEnumerable<string> flags = Enumerable.Range(0, 26).Select(i => flagsSet.Contains(i).ToString());
+            File.WriteAllLines(Path.Combine(folder, GameData.saveOne), progress.Split(' ').Concat(flags));
+        }
+
+        /// <summary>
+        /// From the main menu's first item, with trial off: Load Game, slot one.
+        /// </summary>
+        public void LoadSlotOne()
+        {
+            Press(Keys.Down);
+            Press(Keys.Enter);
+            Until(() => Get<Color>("visuals", "loadSaveGameColor") == Color.White, 100, "the load screen");
+            Press("A");
+        }
+
+        /// <summary>
+        /// From the load screen: back to the menu, Start Game, the checkpoint item (14), the ship
+        /// page as it stands, the difficulty page after the given presses, and into flight.
+        /// </summary>
+        public void StartFromCheckpoint(params Keys[] difficulty)
+        {
+            Press("B");
+            Until(() => Mode == "mainMenu", 100, "the menu");
+            Press(Keys.Up);
+            Press(Keys.Enter);
+            Until(() => Mode == "shipSelection", 100, "the level page");
+            Press(Keys.Left);
+            Press(Keys.Enter);
+            Press(Keys.Enter);
+            foreach (Keys key in difficulty)
+            {
+                Press(key);
+            }
+            Press(Keys.Enter);
+            Until(() => Mode == "gameMode", 200, "flight");
+        }
+
+        /// <summary>
+        /// A new game that continues slot one, written at the given progress: Start on the pad,
+        /// Load Game behind the trial check (the test turns the trial off for that), and the
+        /// level page's checkpoint item.
+        /// </summary>
+        public static GameDriver Continue(string progress, params int[] flagsSet)
+        {
+            GameDriver game = new GameDriver();
+            game.WriteSlotOne(progress, flagsSet);
+            game.Press("Start");
+            Guide.IsTrialMode = false;
+            game.LoadSlotOne();
+            game.StartFromCheckpoint();
+            return game;
+        }
+
         public void Dispose()
         {
             Game.Dispose();

@@ -17,58 +17,6 @@ namespace SpaceShooter.Tests
     /// </summary>
     public class SaveJobTests
     {
-        /// <summary>
-        /// Writes slot one in the 38-line save format: the twelve progress values (levels
-        /// unlocked, checkpoint, ship, kills, kills and shots this level, the two wingmen, the
-        /// three power-ups, the meter), then the 25 award and level flags and the tutorial flag,
-        /// true at the given indexes (7 is awardEight100Enemies, 18 playerNeverDied).
-        /// </summary>
-        static void WriteSlotOne(GameDriver game, string progress, params int[] flagsSet)
-        {
-            string folder = Path.Combine(game.SaveRoot, GameData.containerName);
-            Directory.CreateDirectory(folder);
-            IEnumerable<string> flags = Enumerable.Range(0, 26).Select(i => flagsSet.Contains(i).ToString());
-            File.WriteAllLines(Path.Combine(folder, GameData.saveOne), progress.Split(' ').Concat(flags));
-        }
-
-        /// <summary>
-        /// From the main menu's first item, with trial off: Load Game, slot one, back.
-        /// </summary>
-        static void LoadSlotOne(GameDriver game)
-        {
-            game.Press(Keys.Down);
-            game.Press(Keys.Enter);
-            game.Until(() => game.Get<Color>("visuals", "loadSaveGameColor") == Color.White, 100, "the load screen");
-            game.Press("A");
-        }
-
-        /// <summary>
-        /// From the load screen: back to the menu, Start Game, the checkpoint item (14), the ship
-        /// and difficulty pages as they stand, and into flight.
-        /// </summary>
-        static void StartFromCheckpoint(GameDriver game)
-        {
-            game.Press("B");
-            game.Until(() => game.Mode == "mainMenu", 100, "the menu");
-            game.Press(Keys.Up);
-            game.Press(Keys.Enter);
-            game.Until(() => game.Mode == "shipSelection", 100, "the level page");
-            game.Press(Keys.Left);
-            game.Press(Keys.Enter);
-            game.Press(Keys.Enter);
-            game.Press(Keys.Enter);
-            game.Until(() => game.Mode == "gameMode", 200, "flight");
-        }
-
-        static void Continue(GameDriver game, string progress, params int[] flagsSet)
-        {
-            WriteSlotOne(game, progress, flagsSet);
-            game.Press("Start");
-            Guide.IsTrialMode = false;
-            LoadSlotOne(game);
-            StartFromCheckpoint(game);
-        }
-
         static Ship Ship(GameDriver game)
         {
             return game.Get<Ship>("ship");
@@ -116,7 +64,7 @@ namespace SpaceShooter.Tests
         {
             using (GameDriver game = new GameDriver())
             {
-                WriteSlotOne(game, "2 24 numa 120 37 80 True False False True False 6", 7, 18);
+                game.WriteSlotOne("2 24 numa 120 37 80 True False False True False 6", 7, 18);
                 game.Press("Start");
                 game.Press(Keys.Down);
                 game.Press(Keys.Enter);
@@ -125,13 +73,13 @@ namespace SpaceShooter.Tests
 
                 game.Press(Keys.Up);
                 Guide.IsTrialMode = false;
-                LoadSlotOne(game);
+                game.LoadSlotOne();
                 Assert.True(game.Get<bool>("visuals", "dataLoaded"));
                 Assert.True(Awards.awardEight100Enemies);
                 Assert.True(Awards.playerNeverDied);
                 Assert.Equal(2, game.Get<int>("levelsUnlocked"));
 
-                StartFromCheckpoint(game);
+                game.StartFromCheckpoint();
                 Assert.Equal(2, game.Get<int>("level"));
                 Assert.Equal(24, StoryManager.currentCheckpoint);
                 Assert.Equal(new[] { 120, 37, 80, 6 }, new[] { game.Get<int>("enemiesDestroyed"), game.Get<int>("enemiesDestroyedThisLevel"), game.Get<int>("shotsFired"), game.Get<int>("visuals", "powerupMeter") });
@@ -147,25 +95,28 @@ namespace SpaceShooter.Tests
         {
             using (GameDriver game = new GameDriver())
             {
-                Continue(game, "3 32 ghoul 120 0 80 False False False False False 6", 18);
-                game.Frames(2);
-                VirtualGamePad.Set("A", 1);
-                game.Until(() => game.Get<int>("shotsFired") > 80, 50, "a shot");
-                VirtualGamePad.Set("A", 0);
+                // Level three at Ursa, on Hardcore, where her cannons find a ship that waits.
+                game.WriteSlotOne("3 32 ghoul 120 0 80 False False False False False 6", 18);
+                game.Press("Start");
+                Guide.IsTrialMode = false;
+                game.LoadSlotOne();
+                game.StartFromCheckpoint(Keys.Right);
+                Assert.Equal(5, Ship(game).health);
 
-                // The placeholder models are small, so a hit is rare (a minute of ramming the
-                // fighters gave one): the test takes the last hit point itself.
-                Ship(game).health = 0;
+                game.Until(() => Ship(game).health <= 0, 600, "Ursa's cannons");
                 game.Frames(2);
                 Assert.False(Awards.playerNeverDied);
                 game.Press(Keys.Space);
-                game.Until(() => game.Mode == "gameMode" && !game.Get<bool>("transitionGameReset"), 200, "the retry");
+                // The retry restores the checkpoint behind the full fade; the fade back out is
+                // flown, under fire.
+                game.Until(() => game.Get<int>("transitionFaderPhase") == 2, 200, "the retry");
                 Assert.Equal(32, StoryManager.currentCheckpoint);
                 Assert.Equal(3, game.Get<int>("level"));
                 Assert.Equal(80, game.Get<int>("shotsFired"));
-                Assert.Equal(10, Ship(game).health);
+                Assert.Equal(5, Ship(game).health);
+                game.Until(() => game.Mode == "gameMode" && !game.Get<bool>("transitionGameReset"), 200, "the end of the fade");
 
-                Ship(game).health = 0;
+                game.Until(() => Ship(game).health <= 0, 600, "Ursa's cannons");
                 game.Frames(2);
                 game.Press("B");
                 game.Until(() => game.Mode == "mainMenu", 200, "the menu");
@@ -175,10 +126,9 @@ namespace SpaceShooter.Tests
         [Fact]
         public void AFinishedMissionEvaluatesTheAwardsAndAGoesToTheNextLevel()
         {
-            using (GameDriver game = new GameDriver())
+            // At checkpoint 15 the mission ends with voice-over 5.
+            using (GameDriver game = GameDriver.Continue("1 15 ghoul 120 40 90 True True False False False 0"))
             {
-                // At checkpoint 15 the mission ends with voice-over 5.
-                Continue(game, "1 15 ghoul 120 40 90 True True False False False 0");
                 game.Until(() => game.Mode == "missionAccomplished", 300, "the results screen");
                 game.Frames(2);
                 Assert.True(Awards.levelOneBeatenGhoul);
@@ -197,9 +147,8 @@ namespace SpaceShooter.Tests
         [Fact]
         public void AFullMeterBuysAPowerUpThatXActivatesAndTheBumperCycles()
         {
-            using (GameDriver game = new GameDriver())
+            using (GameDriver game = GameDriver.Continue("1 14 ghoul 120 0 0 True True False False False 10"))
             {
-                Continue(game, "1 14 ghoul 120 0 0 True True False False False 10");
                 game.Press(Keys.T);
                 game.Press(Keys.X);
                 Assert.True(game.Get<bool>("visuals", "missilesAvailable"));

@@ -7,6 +7,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
+using ChaseCameraSample;
 using Stubs;
 using Xunit;
 
@@ -34,35 +35,9 @@ namespace SpaceShooter.Tests
             return game;
         }
 
-        /// <summary>
-        /// Writes save slot one at the checkpoint, loads it through Load Game (the test turns the
-        /// trial off for that) and continues it through the level page's checkpoint item.
-        /// </summary>
         static GameDriver ContinueFrom(int checkpoint)
         {
-            GameDriver game = new GameDriver();
-            string folder = Path.Combine(game.SaveRoot, GameData.containerName);
-            Directory.CreateDirectory(folder);
-            string[] progress = { "3", checkpoint.ToString(), "ghoul", "0", "0", "0", "True", "True", "False", "False", "False", "0" };
-            File.WriteAllLines(Path.Combine(folder, GameData.saveOne), progress.Concat(Enumerable.Repeat("False", 26)));
-
-            game.Press("Start");
-            game.Until(() => GameData.SaveDevice != null, 30, "storage device");
-            Guide.IsTrialMode = false;
-            game.Press(Keys.Down);
-            game.Press(Keys.Enter);
-            game.Until(() => game.Get<Color>("visuals", "loadSaveGameColor") == Color.White, 80, "load screen");
-            game.Press("A");
-            game.Press("B");
-            game.Until(() => game.Mode == "mainMenu", 80, "main menu");
-            game.Press(Keys.Up);
-            game.Press(Keys.Enter);
-            game.Until(() => game.Mode == "shipSelection", 80, "level select");
-            game.Press(Keys.Left);
-            game.Press(Keys.Enter);
-            game.Press(Keys.Enter);
-            game.Press(Keys.Enter);
-            game.Until(() => game.Mode == "gameMode", 120, "flight");
+            GameDriver game = GameDriver.Continue("3 " + checkpoint + " ghoul 0 0 0 True True False False False 0");
             game.Frames(1);
             return game;
         }
@@ -70,11 +45,6 @@ namespace SpaceShooter.Tests
         internal static string Objective()
         {
             return (string)typeof(StoryManager).GetField("currentObjective", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        }
-
-        static List<Cue> ActiveCues()
-        {
-            return (List<Cue>)typeof(AudioEngine).GetField("ActiveCues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AudioManager.engine);
         }
 
         [Fact]
@@ -119,32 +89,59 @@ namespace SpaceShooter.Tests
                 game.Press(Keys.Space);
                 Assert.True(game.Get<int>("shotsFired") > 0);
                 Assert.Contains(game.Get<Laserbolt>("Laserbolts").bolt, bolt => bolt.alive && bolt.playersBolt);
-                Assert.Contains(ActiveCues(), cue => cue.Name == "spacesfx_ghoullaser");
+                Assert.Contains(Sound.ActiveCues(), cue => cue.Name == "spacesfx_ghoullaser");
 
                 game.Press(Keys.P);
                 Assert.Equal("pauseMenu", game.Mode);
                 Assert.Same(BloomSettings.PresetSettings[7], bloom.Settings);
                 Assert.False(game.Get<ParticleSystem>("explosionParticles").Enabled);
-                Assert.True(ActiveCues().Single(cue => cue.Name == "spacesfx_ghoulengine").IsPaused);
+                Assert.True(Sound.ActiveCues().Single(cue => cue.Name == "spacesfx_ghoulengine").IsPaused);
                 game.Press(Keys.P);
                 Assert.Equal("gameMode", game.Mode);
                 Assert.Same(BloomSettings.PresetSettings[5], bloom.Settings);
             }
         }
 
-        [Fact]
-        public void LevelOneEndsWhenVoiceOverFivePlayedOnARestoreAtFifteenStops()
+        /// <summary>
+        /// Steers so the crosshair's ray (which Game1 casts from the far plane back through the
+        /// camera) runs through the nearest fighter ahead, as a player lines up a shot.
+        /// </summary>
+        static void AimAtNearestFighter(GameDriver game)
         {
-            using (GameDriver game = ContinueFrom(15))
-            {
-                Assert.True(AudioManager.VO.IsPlaying);
-                Assert.Equal("5", AudioManager.VO.Name);
-                Assert.Equal(-10, AudioManager.musicFadeVolume);
-                Assert.False(StoryManager.missionAccomplished);
+            Ship ship = game.Get<Ship>("ship");
+            Vector3 camera = game.Get<ChaseCamera>("camera").Position;
+            Vector3 aim = -game.Get<Ray>("hudRay").Direction;
+            Enemy target = game.Get<Enemy[]>("enemyList").Where(enemy => enemy.isActive && Vector3.Dot(enemy.position - ship.Position, ship.Direction) > 0).OrderBy(enemy => Vector3.Distance(enemy.position, ship.Position)).First();
+            Vector3 error = Vector3.Normalize(target.boundingSphere.Center - camera) - aim;
+            VirtualGamePad.Set("LeftX", MathHelper.Clamp(Vector3.Dot(error, Vector3.Cross(ship.Direction, ship.Up)) * 8, -1, 1));
+            VirtualGamePad.Set("LeftY", MathHelper.Clamp(-Vector3.Dot(error, ship.Up) * 8, -1, 1));
+        }
 
-                game.Until(() => game.Mode == "missionAccomplished", 300, "mission accomplished");
-                Assert.True(StoryManager.missionAccomplished);
-                Assert.Equal("HIVII_missionaccomplishedintro", AudioManager.music.Name);
+        [Fact]
+        public void LevelOneSendsThePlayerToTheTowerOnTheThirtySeventhKill()
+        {
+            // 36 kills this level, and homing missiles bought.
+            using (GameDriver game = GameDriver.Continue("1 12 ghoul 120 36 0 True True False True False 0"))
+            {
+                game.Press(Keys.T);
+                game.Press(Keys.X);
+                Assert.Equal("Missiles", game.Get<string>("visuals", "activePowerUp"));
+
+                VirtualGamePad.Set("A", 1);
+                for (int i = 0; i < 300 && StoryManager.currentCheckpoint == 12; i++)
+                {
+                    AimAtNearestFighter(game);
+                    game.Frames(1);
+                }
+                VirtualGamePad.Set("A", 0);
+
+                Assert.Equal(13, StoryManager.currentCheckpoint);
+                Assert.Equal(37, game.Get<int>("enemiesDestroyedThisLevel"));
+                Assert.Equal("3", AudioManager.VO.Name);
+                // The fighter's death throws an explosion projectile.
+                Assert.NotEmpty(game.Get<List<Projectile>>("projectiles"));
+                game.Frames(1);
+                Assert.Equal("Disable the lookout tower.", Objective());
             }
         }
 
@@ -195,14 +192,14 @@ namespace SpaceShooter.Tests
                 Assert.Equal("HIVII_mainmenuloop", AudioManager.music.Name);
                 game.Press("Start");
                 game.Press(Keys.Down);
-                Assert.Contains(ActiveCues(), cue => cue.Name == "sfx_menumove");
+                Assert.Contains(Sound.ActiveCues(), cue => cue.Name == "sfx_menumove");
                 game.Press(Keys.Down);
                 game.Press(Keys.Enter);
                 Assert.Equal("HIVII_awardmenuloop", AudioManager.music.Name);
                 game.Until(() => game.Mode == "awards", 80, "awards");
                 game.Press(Keys.B);
                 Assert.Equal("HIVII_mainmenuloop", AudioManager.music.Name);
-                Assert.Contains(ActiveCues(), cue => cue.Name == "sfx_menuselect");
+                Assert.Contains(Sound.ActiveCues(), cue => cue.Name == "sfx_menuselect");
                 game.Until(() => game.Mode == "mainMenu", 80, "main menu");
                 game.Press(Keys.Up);
                 game.Press(Keys.Up);
