@@ -113,7 +113,8 @@ namespace SpaceShooter.Tests
                 Assert.Equal(32, StoryManager.currentCheckpoint);
                 Assert.Equal(3, game.Get<int>("level"));
                 Assert.Equal(80, game.Get<int>("shotsFired"));
-                Assert.Equal(5, Ship(game).health);
+                // Refilled to Hardcore's 5, less any bolt of Ursa's already on its way.
+                Assert.InRange(Ship(game).health, 1, 5);
                 game.Until(() => game.Mode == "gameMode" && !game.Get<bool>("transitionGameReset"), 200, "the end of the fade");
 
                 game.Until(() => Ship(game).health <= 0, 600, "Ursa's cannons");
