@@ -1,6 +1,6 @@
 // Stand-in for the XACT authoring tool, which runs only on Windows (and the game's XACT project
-// and waves are missing). It writes the global settings (.xgs), a wave bank (.xwb) holding one
-// second of silence and a sound bank (.xsb) with a cue for every line of Cues.txt, in the layouts
+// and waves are missing). It writes the global settings (.xgs), a wave bank (.xwb) holding two
+// seconds of silence and a sound bank (.xsb) with a cue for every line of Cues.txt, in the layouts
 // that MonoGame's AudioEngine, WaveBank and SoundBank read.
 // Usage: XactTool <cue list> <output folder>
 using System;
@@ -122,11 +122,11 @@ namespace XactTool
         }
 
         /// <summary>
-        /// One in-memory wave: a second of 16-bit mono PCM silence.
+        /// One in-memory wave: two seconds of 16-bit mono PCM silence.
         /// </summary>
         static byte[] WriteWaveBank()
         {
-            byte[] wave = new byte[sampleRate * 2];
+            byte[] wave = new byte[sampleRate * 2 * 2];
             MemoryStream stream = new MemoryStream();
             BinaryWriter writer = new BinaryWriter(stream);
             writer.Write(Encoding.ASCII.GetBytes("WBND"));

@@ -104,8 +104,8 @@ namespace SpaceShooter.Tests
             Assert.False(previous.IsPlaying);
             Assert.True(AudioManager.VO.IsPlaying);
 
-            // The placeholder waves last one second; flight updates XACT every frame.
-            for (int frame = 0; frame < 75; frame++)
+            // The placeholder waves last two seconds; flight updates XACT every frame.
+            for (int frame = 0; frame < 130; frame++)
             {
                 AudioManager.MonitorMusicEngineVolume();
                 Thread.Sleep(20);

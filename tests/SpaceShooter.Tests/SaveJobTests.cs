@@ -106,10 +106,12 @@ namespace SpaceShooter.Tests
                 game.Until(() => Ship(game).health <= 0, 600, "Ursa's cannons");
                 game.Frames(2);
                 Assert.False(Awards.playerNeverDied);
-                game.Press(Keys.Space);
-                // The retry restores the checkpoint behind the full fade; the fade back out is
-                // flown, under fire.
-                game.Until(() => game.Get<int>("transitionFaderPhase") == 2, 200, "the retry");
+                game.Hold(Keys.Space);
+                game.Until(() => game.Get<bool>("transitionGameReset"), 50, "Space's retry");
+                game.Release(Keys.Space);
+                // The retry refills the health behind the full fade; the fade back out is flown,
+                // under fire.
+                game.Until(() => Ship(game).health > 0, 200, "the retry");
                 Assert.Equal(32, StoryManager.currentCheckpoint);
                 Assert.Equal(3, game.Get<int>("level"));
                 Assert.Equal(80, game.Get<int>("shotsFired"));
@@ -140,7 +142,9 @@ namespace SpaceShooter.Tests
                 game.Until(() => game.Mode == "gameMode" && !game.Get<bool>("transitionMissionToGame"), 200, "level two");
                 Assert.Equal(2, game.Get<int>("level"));
                 Assert.Equal(2, game.Get<int>("levelsUnlocked"));
-                Assert.Equal(22, StoryManager.currentCheckpoint);
+                // Level two opens at 21, which moves on to 22 at once and to 23 when voice-over 6
+                // ends.
+                Assert.InRange(StoryManager.currentCheckpoint, 22, 23);
                 Assert.Equal(0, game.Get<int>("shotsFired"));
             }
         }

@@ -40,7 +40,7 @@ namespace SpaceShooter.Tests
         }
 
         /// <summary>
-        /// The voice-over has played out (the placeholder waves last a second).
+        /// The voice-over has played out (the placeholder waves last two seconds).
         /// </summary>
         static void VoiceOverEnds()
         {
