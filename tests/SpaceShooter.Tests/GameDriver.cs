@@ -109,6 +109,23 @@ namespace SpaceShooter.Tests
         }
 
         /// <summary>
+        /// A new game from the title screen: Start on the pad, Start Game, and level one, the
+        /// Ghoul and Normal taken as they are offered, up to the intro.
+        /// </summary>
+        public static GameDriver StartLevelOne()
+        {
+            GameDriver game = new GameDriver();
+            game.Press("Start");
+            game.Press(Keys.Enter);
+            game.Until(() => game.Mode == "shipSelection", 80, "level select");
+            game.Press(Keys.Enter);
+            game.Press(Keys.Enter);
+            game.Press(Keys.Enter);
+            game.Until(() => game.Mode == "introScene", 120, "intro");
+            return game;
+        }
+
+        /// <summary>
         /// A new game that continues slot one, written at the given progress: Start on the pad,
         /// Load Game behind the trial check (the test turns the trial off for that), and the
         /// level page's checkpoint item.
@@ -203,7 +220,16 @@ namespace SpaceShooter.Tests
 
         void SetKeys()
         {
-            typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new List<Keys>(keys) });
+            SetKeys(keys);
+        }
+
+        /// <summary>
+        /// The keys held down, through MonoGame's internal Keyboard.SetKeys, as its SDL platform
+        /// sets them from key events.
+        /// </summary>
+        public static void SetKeys(IEnumerable<Keys> held)
+        {
+            typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new List<Keys>(held) });
         }
 
         public string Mode

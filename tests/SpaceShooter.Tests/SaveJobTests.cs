@@ -25,19 +25,12 @@ namespace SpaceShooter.Tests
         [Fact]
         public void SavingFromThePauseMenuWritesTheSlotThroughTheStorageDevice()
         {
-            using (GameDriver game = new GameDriver())
+            using (GameDriver game = GameDriver.StartLevelOne())
             {
-                // Start picks the pad and asks for the storage device, which answers the handler
-                // Game1 attaches after asking.
-                game.Press("Start");
+                // Start picked the pad and asked for the storage device, which answered the
+                // handler Game1 attaches after asking.
                 Assert.True(GameData.SaveDevice.IsReady);
 
-                game.Press(Keys.Enter);
-                game.Until(() => game.Mode == "shipSelection", 100, "the level page");
-                game.Press(Keys.Enter);
-                game.Press(Keys.Enter);
-                game.Press(Keys.Enter);
-                game.Until(() => game.Mode == "introScene", 200, "the intro");
                 game.Frames(1);
                 game.Press("A");
                 game.Until(() => game.Mode == "gameMode" && !game.Get<bool>("transitionIntroToGame"), 200, "flight");

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using Honor_in_Vengeance_II;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
@@ -15,7 +13,7 @@ namespace SpaceShooter.Tests
 
         static void Press(params Keys[] keys)
         {
-            typeof(Keyboard).GetMethod("SetKeys", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new List<Keys>(keys) });
+            GameDriver.SetKeys(keys);
         }
 
         public void Dispose()

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Honor_in_Vengeance_II;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using ChaseCameraSample;
 using Stubs;
@@ -19,22 +16,6 @@ namespace SpaceShooter.Tests
     /// </summary>
     public class StoryJobTests
     {
-        /// <summary>
-        /// Title, Start Game, and level one, the Ghoul and Normal taken as they are offered.
-        /// </summary>
-        internal static GameDriver StartLevelOne()
-        {
-            GameDriver game = new GameDriver();
-            game.Press("Start");
-            game.Press(Keys.Enter);
-            game.Until(() => game.Mode == "shipSelection", 80, "level select");
-            game.Press(Keys.Enter);
-            game.Press(Keys.Enter);
-            game.Press(Keys.Enter);
-            game.Until(() => game.Mode == "introScene", 120, "intro");
-            return game;
-        }
-
         static GameDriver ContinueFrom(int checkpoint)
         {
             GameDriver game = GameDriver.Continue("3 " + checkpoint + " ghoul 0 0 0 True True False False False 0");
@@ -50,7 +31,7 @@ namespace SpaceShooter.Tests
         [Fact]
         public void IntroSkippedWithAOnThePadStartsLevelOneFlight()
         {
-            using (GameDriver game = StartLevelOne())
+            using (GameDriver game = GameDriver.StartLevelOne())
             {
                 Assert.False(AudioManager.music.IsPlaying);
                 game.Frames(2);

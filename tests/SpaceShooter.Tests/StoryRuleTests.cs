@@ -228,7 +228,7 @@ namespace SpaceShooter.Tests
         [Fact]
         public void TheIntroRunsItsFourteenCreditsAndEndsOnlyOnceVoiceOverOneHasStopped()
         {
-            using (GameDriver game = StoryJobTests.StartLevelOne())
+            using (GameDriver game = GameDriver.StartLevelOne())
             {
                 // The scene's thousands of steps, as the game takes them one an update.
                 FieldInfo credit = typeof(IntroScene).GetField("creditString", BindingFlags.NonPublic | BindingFlags.Static);
