@@ -206,8 +206,8 @@ namespace Honor_in_Vengeance_II
                 ursaFade -= 0.01f;
             }
 
-            // Deactivates every ship updated while this story flag is set, not only "sheyke".
-            if (StoryManager.ursaHasLeftLevelTwo == true)
+            // Deactivates "sheyke" while this story flag is set, and only in level two.
+            if (StoryManager.ursaHasLeftLevelTwo == true && name == "sheyke" && StoryManager.currentCheckpoint < 31)
             {
                 isActive = false;
             }

@@ -3534,7 +3534,11 @@ namespace Honor_in_Vengeance_II
                             ship.Direction = Vector3.Right;
                             camera.SetPositionLevelThree();
                             UpdateCameraChaseTarget();
-                            SpawnCapitalShips();
+
+                            if (StoryManager.currentCheckpoint <= 32)
+                            {
+                                SpawnCapitalShips();
+                            }
                         }
 
                         explosionParticles.RetireAllParticles();

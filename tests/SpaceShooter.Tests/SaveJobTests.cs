@@ -120,6 +120,28 @@ namespace SpaceShooter.Tests
         }
 
         [Fact]
+        public void ARetryAtTheJammersLeavesUrsaDestroyed()
+        {
+            using (GameDriver game = GameDriver.Continue("3 34 ghoul 120 0 80 False False False False False 0"))
+            {
+                // The checkpoint is snapshotted on the first update of flight; then a hit takes
+                // the last point of health.
+                game.Frames(2);
+                Ship(game).health = 0;
+                game.Frames(2);
+                game.Hold(Keys.Space);
+                game.Until(() => game.Get<bool>("transitionGameReset"), 50, "Space's retry");
+                game.Release(Keys.Space);
+                game.Until(() => game.Mode == "gameMode" && !game.Get<bool>("transitionGameReset"), 300, "the end of the fade");
+                game.Frames(10);
+
+                Assert.Equal(34, StoryManager.currentCheckpoint);
+                Assert.False(game.Get<CapitalShip[]>("capitalList")[3].isActive);
+                Assert.True(Ship(game).health > 0);
+            }
+        }
+
+        [Fact]
         public void AFinishedMissionEvaluatesTheAwardsAndAGoesToTheNextLevel()
         {
             // At checkpoint 15 the mission ends with voice-over 5.

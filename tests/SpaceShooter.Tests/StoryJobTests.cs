@@ -72,6 +72,8 @@ namespace SpaceShooter.Tests
                 Assert.Contains(game.Get<Laserbolt>("Laserbolts").bolt, bolt => bolt.alive && bolt.playersBolt);
                 Assert.Contains(Sound.ActiveCues(), cue => cue.Name == "spacesfx_ghoullaser");
 
+                // Pausing is refused while the fade into flight lasts.
+                game.Until(() => !game.Get<bool>("transitionLevelToGame"), 200, "the end of the fade");
                 game.Press(Keys.P);
                 Assert.Equal("pauseMenu", game.Mode);
                 Assert.Same(BloomSettings.PresetSettings[7], bloom.Settings);
@@ -143,6 +145,39 @@ namespace SpaceShooter.Tests
                 Assert.True(AudioManager.music.IsPlaying);
                 game.Frames(1);
                 Assert.Equal("Destroy the fighters.", Objective());
+            }
+        }
+
+        [Fact]
+        public void LevelTwoRestoredAtTheTransportsKeepsThemToDestroyAndUrsaIsGone()
+        {
+            using (GameDriver game = GameDriver.Continue("3 24 ghoul 0 49 0 True True False True False 0"))
+            {
+                game.Frames(30);
+                CapitalShip[] capitalShips = game.Get<CapitalShip[]>("capitalList");
+                Assert.All(capitalShips.Take(3), transport => Assert.True(transport.isActive && transport.health == 200));
+                Assert.False(capitalShips[3].isActive);
+                Assert.Equal(24, StoryManager.currentCheckpoint);
+                Assert.False(StoryManager.transportsDestroyed);
+            }
+        }
+
+        [Fact]
+        public void LevelThreeAfterALevelTwoRestorePastUrsasLeavingOpensOnUrsa()
+        {
+            using (GameDriver game = ContinueFrom(25))
+            {
+                // Sky City's range, reached in a moment rather than flown.
+                game.Get<Ship>("ship").Position.Z = -600001;
+                game.Until(() => game.Mode == "missionAccomplished", 300, "the results screen");
+                game.Frames(2);
+                game.Press("A");
+                game.Until(() => StoryManager.currentCheckpoint == 32 && !game.Get<bool>("transitionMissionToGame"), 200, "Ursa's checkpoint");
+                game.Frames(10);
+
+                CapitalShip ursa = game.Get<CapitalShip[]>("capitalList")[3];
+                Assert.True(ursa.isActive);
+                Assert.Equal(350, ursa.health);
             }
         }
 
