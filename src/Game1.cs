@@ -1304,7 +1304,7 @@ namespace Honor_in_Vengeance_II
 
                         if (direction <= 0)
                         {
-                            turnHUDRed = false;
+                            enemyInFireingRange = false;
                         }
                     }
 

@@ -200,6 +200,31 @@ namespace SpaceShooter.Tests
         }
 
         [Fact]
+        public void AJammerBehindTheShipOnTheCrosshairsRayGetsNoLockAndNoBolts()
+        {
+            using (GameDriver game = ContinueFrom(34))
+            {
+                // Jammer three moved onto the crosshair's ray where it runs on behind the camera.
+                game.Frames(30);
+                Ship ship = game.Get<Ship>("ship");
+                Ray ray = game.Get<Ray>("hudRay");
+                LevelScenery.jammerThreeWorld.Translation = game.Get<ChaseCamera>("camera").Position + ray.Direction * 20000;
+                Assert.True(Vector3.Dot(Vector3.Normalize(LevelScenery.jammerThreeWorld.Translation - ship.Position), ship.Direction) < -0.9f);
+                game.Frames(1);
+                Assert.True(LevelScenery.JammerRayCollisionCheck(game.Get<Ray>("hudRay")));
+                Assert.False(game.Get<bool>("enemyInFireingRange"));
+
+                game.Hold(Keys.Space);
+                game.Frames(20);
+                game.Release(Keys.Space);
+                Laserbolt.bolt_manager[] bolts = game.Get<Laserbolt>("Laserbolts").bolt.Where(bolt => bolt.alive && bolt.playersBolt).ToArray();
+                Assert.NotEmpty(bolts);
+                Assert.All(bolts, bolt => Assert.True(Vector3.Dot(bolt.direction, ship.Direction) > 0.9f));
+                Assert.Equal(5, LevelScenery.jammerThreeHealth);
+            }
+        }
+
+        [Fact]
         public void EachScreenPlaysItsMusicAndTheMenusTheirEffects()
         {
             using (GameDriver game = new GameDriver())
