@@ -22,6 +22,16 @@ namespace SpaceShooter.Tests
             return game.Get<Ship>("ship");
         }
 
+        /// <summary>
+        /// On the death screen: Space, held until the retry's fade starts.
+        /// </summary>
+        static void Retry(GameDriver game)
+        {
+            game.Hold(Keys.Space);
+            game.Until(() => game.Get<bool>("transitionGameReset"), 50, "Space's retry");
+            game.Release(Keys.Space);
+        }
+
         [Fact]
         public void SavingFromThePauseMenuWritesTheSlotThroughTheStorageDevice()
         {
@@ -99,9 +109,7 @@ namespace SpaceShooter.Tests
                 game.Until(() => Ship(game).health <= 0, 600, "Ursa's cannons");
                 game.Frames(2);
                 Assert.False(Awards.playerNeverDied);
-                game.Hold(Keys.Space);
-                game.Until(() => game.Get<bool>("transitionGameReset"), 50, "Space's retry");
-                game.Release(Keys.Space);
+                Retry(game);
                 // The retry refills the health behind the full fade; the fade back out is flown,
                 // under fire.
                 game.Until(() => Ship(game).health > 0, 200, "the retry");
@@ -129,9 +137,7 @@ namespace SpaceShooter.Tests
                 game.Frames(2);
                 Ship(game).health = 0;
                 game.Frames(2);
-                game.Hold(Keys.Space);
-                game.Until(() => game.Get<bool>("transitionGameReset"), 50, "Space's retry");
-                game.Release(Keys.Space);
+                Retry(game);
                 game.Until(() => game.Mode == "gameMode" && !game.Get<bool>("transitionGameReset"), 300, "the end of the fade");
                 game.Frames(10);
 

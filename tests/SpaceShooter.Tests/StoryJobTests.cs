@@ -151,7 +151,7 @@ namespace SpaceShooter.Tests
         [Fact]
         public void LevelTwoRestoredAtTheTransportsKeepsThemToDestroyAndUrsaIsGone()
         {
-            using (GameDriver game = GameDriver.Continue("3 24 ghoul 0 49 0 True True False True False 0"))
+            using (GameDriver game = ContinueFrom(24))
             {
                 game.Frames(30);
                 CapitalShip[] capitalShips = game.Get<CapitalShip[]>("capitalList");
