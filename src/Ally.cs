@@ -124,13 +124,12 @@ namespace Honor_in_Vengeance_II
                 isActive = false;
             }
 
-            // The player's death starts the fall-back sequence in RefreshMovements.
-            // resetFallBackTimer is set to 0 here, so the 50-frame countdown in RefreshMovements
-            // only starts over where Spawn or the end of an earlier fall-back left it at 1.
-            if (playerHealth <= 0 && followingPlayer && isActive)
+            // The player's death starts the fall-back sequence in RefreshMovements, once: setting
+            // resetFallBackTimer to 1 makes RefreshMovements load its 50-frame countdown.
+            if (playerHealth <= 0 && followingPlayer && isActive && !refreshMovements)
             {
                 refreshMovements = true;
-                resetFallBackTimer = 0;
+                resetFallBackTimer = 1;
             }
             
             if (followingPlayer && !refreshMovements)
@@ -238,11 +237,11 @@ namespace Honor_in_Vengeance_II
                         }
                     }
 
-                    // yOffset climbs by 20 until it equals the target. 500 and 1000 are multiples
-                    // of 20, so it stops exactly on them.
+                    // yOffset climbs by 20 until it reaches the target. 500 and 1000 are multiples
+                    // of 20, so it stops exactly on them; above a lower target it holds.
                     if (movingTowardsPlayerVertical)
                     {
-                        if (yOffset != toMoveVertical)
+                        if (yOffset < toMoveVertical)
                         {
                             yOffset += 20;
                         }
@@ -363,10 +362,10 @@ namespace Honor_in_Vengeance_II
                     }
 
                     // Unlike pilot 1 there is no 1500 ceiling here. Both targets are multiples of
-                    // 20, so the equality stop still holds.
+                    // 20, so the climb stops on them; above a lower target it holds.
                     if (movingTowardsPlayerVertical)
                     {
-                        if (yOffset != toMoveVertical)
+                        if (yOffset < toMoveVertical)
                         {
                             yOffset += 20;
                         }

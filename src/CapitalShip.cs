@@ -276,13 +276,12 @@ namespace Honor_in_Vengeance_II
             if (name == "morena")
             {
                 // Each sphere's radius is the first mesh's bounding radius times a fixed factor.
-                // Its centre is a model-space offset carried through world, then through this
-                // frame's turnMatrix.
+                // Its centre is a model-space offset carried through world, which already holds
+                // this frame's turn.
                 boundingSphereOne = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 60);
                 Vector3 modifierOne = new Vector3(-5300.0f, 5000.0f, 100.0f);
                 modifierOne = Vector3.Transform(modifierOne, world);
                 boundingSphereOne.Center = modifierOne;
-                boundingSphereOne = boundingSphereOne.Transform(turnMatrix);
 
                 boundingSphereTwo = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 50);
                 float x = -28400.0f;
@@ -291,115 +290,97 @@ namespace Honor_in_Vengeance_II
                 Vector3 modifierTwo = new Vector3(x, y, z);
                 modifierTwo = Vector3.Transform(modifierTwo, world);
                 boundingSphereTwo.Center = modifierTwo;
-                boundingSphereTwo = boundingSphereTwo.Transform(turnMatrix);
 
                 boundingSphereThree = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 50);
                 Vector3 modifierThree = new Vector3(-49500.0f, 6100.0f, 100.0f);
                 modifierThree = Vector3.Transform(modifierThree, world);
                 boundingSphereThree.Center = modifierThree;
-                boundingSphereThree = boundingSphereThree.Transform(turnMatrix);
 
                 boundingSphereFour = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 50);
                 Vector3 modifierFour = new Vector3(-53800.0f, 4800.0f, 7600.0f);
                 modifierFour = Vector3.Transform(modifierFour, world);
                 boundingSphereFour.Center = modifierFour;
-                boundingSphereFour = boundingSphereFour.Transform(turnMatrix);
 
                 boundingSphereFive = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 40);
                 Vector3 modifierFive = new Vector3(-49800.0f, 5300.0f, -9700.0f);
                 modifierFive = Vector3.Transform(modifierFive, world);
                 boundingSphereFive.Center = modifierFive;
-                boundingSphereFive = boundingSphereFive.Transform(turnMatrix);
 
                 boundingSphereSix = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 40);
                 Vector3 modifierSix = new Vector3(-39500.0f, -1900.0f, 1500.0f);
                 modifierSix = Vector3.Transform(modifierSix, world);
                 boundingSphereSix.Center = modifierSix;
-                boundingSphereSix = boundingSphereSix.Transform(turnMatrix);
 
                 boundingSphereSeven = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 40);
                 Vector3 modifierSeven = new Vector3(-77700.0f, 5800.0f, 2300.0f);
                 modifierSeven = Vector3.Transform(modifierSeven, world);
                 boundingSphereSeven.Center = modifierSeven;
-                boundingSphereSeven = boundingSphereSeven.Transform(turnMatrix);
 
                 boundingSphereEight = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 20);
                 Vector3 modifierEight = new Vector3(-39300.0f, 8000.0f, 14200.0f);
                 modifierEight = Vector3.Transform(modifierEight, world);
                 boundingSphereEight.Center = modifierEight;
-                boundingSphereEight = boundingSphereEight.Transform(turnMatrix);
 
                 boundingSphereNine = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 20);
                 Vector3 modifierNine = new Vector3(-19100.0f, 14700.0f, 900.0f);
                 modifierNine = Vector3.Transform(modifierNine, world);
                 boundingSphereNine.Center = modifierNine;
-                boundingSphereNine = boundingSphereNine.Transform(turnMatrix);
 
                 boundingSphereTen = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 30);
                 Vector3 modifierTen = new Vector3(-17600.0f, 10700.0f, -6100.0f);
                 modifierTen = Vector3.Transform(modifierTen, world);
                 boundingSphereTen.Center = modifierTen;
-                boundingSphereTen = boundingSphereTen.Transform(turnMatrix);
 
                 boundingSphereEleven = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 5);
                 Vector3 modifierEleven = new Vector3(-75000.0f, 11200.0f, -15300.0f);
                 modifierEleven = Vector3.Transform(modifierEleven, world);
                 boundingSphereEleven.Center = modifierEleven;
-                boundingSphereEleven = boundingSphereEleven.Transform(turnMatrix);
 
                 boundingSphereTwelve = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 30);
                 Vector3 modifierTwelve = new Vector3(-71800.0f, 6000.0f, 14900.0f);
                 modifierTwelve = Vector3.Transform(modifierTwelve, world);
                 boundingSphereTwelve.Center = modifierTwelve;
-                boundingSphereTwelve = boundingSphereTwelve.Transform(turnMatrix);
 
                 boundingSphereThirteen = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 30);
                 Vector3 modifierThirteen = new Vector3(-64100.0f, -4600.0f, 1700.0f);
                 modifierThirteen = Vector3.Transform(modifierThirteen, world);
                 boundingSphereThirteen.Center = modifierThirteen;
-                boundingSphereThirteen = boundingSphereThirteen.Transform(turnMatrix);
 
                 boundingSphereFourteen = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius 
                     * 40);
                 Vector3 modifierFourteen = new Vector3(-63500.0f, 5500.0f, 5900.0f);
                 modifierFourteen = Vector3.Transform(modifierFourteen, world);
                 boundingSphereFourteen.Center = modifierFourteen;
-                boundingSphereFourteen = boundingSphereFourteen.Transform(turnMatrix);
 
                 boundingSphereFifteen = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius 
                     * 30);
                 Vector3 modifierFifteen = new Vector3(-77600.0f, 5500.0f, -5900.0f);
                 modifierFifteen = Vector3.Transform(modifierFifteen, world);
                 boundingSphereFifteen.Center = modifierFifteen;
-                boundingSphereFifteen = boundingSphereFifteen.Transform(turnMatrix);
 
                 boundingSphereSixteen = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius 
                     * 30);
                 Vector3 modifierSixteen = new Vector3(-67400.0f, 7100.0f, -9800.0f);
                 modifierSixteen = Vector3.Transform(modifierSixteen, world);
                 boundingSphereSixteen.Center = modifierSixteen;
-                boundingSphereSixteen = boundingSphereSixteen.Transform(turnMatrix);
 
                 boundingSphereSeventeen = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius
                     * 30);
                 Vector3 modifierSeventeen = new Vector3(-67400.0f, 7100.0f, -9800.0f);
                 modifierSeventeen = Vector3.Transform(modifierSeventeen, world);
                 boundingSphereSeventeen.Center = modifierSeventeen;
-                boundingSphereSeventeen = boundingSphereSeventeen.Transform(turnMatrix);
 
                 boundingSphereEighteen = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius
                     * 10);
                 Vector3 modifierEighteen = new Vector3(-82000.0f, 2000.0f, -9300.0f);
                 modifierEighteen = Vector3.Transform(modifierEighteen, world);
                 boundingSphereEighteen.Center = modifierEighteen;
-                boundingSphereEighteen = boundingSphereEighteen.Transform(turnMatrix);
 
                 boundingSphereNineteen = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius
                     * 10);
                 Vector3 modifierNineteen = new Vector3(-81400.0f, 3600.0f, 11300.0f);
                 modifierNineteen = Vector3.Transform(modifierNineteen, world);
                 boundingSphereNineteen.Center = modifierNineteen;
-                boundingSphereNineteen = boundingSphereNineteen.Transform(turnMatrix);
             }
             if (name == "sheyke")
             {
@@ -409,79 +390,66 @@ namespace Honor_in_Vengeance_II
                 Vector3 modifierOne = new Vector3(-4600.0f, 17400.0f, -33100.0f);
                 modifierOne = Vector3.Transform(modifierOne, world);
                 boundingSphereOne.Center = modifierOne;
-                boundingSphereOne = boundingSphereOne.Transform(turnMatrix);
 
                 boundingSphereTwo = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 85);
                 Vector3 modifierTwo = new Vector3(-4600.0f, 21400.0f, -12100.0f);
                 modifierTwo = Vector3.Transform(modifierTwo, world);
                 boundingSphereTwo.Center = modifierTwo;
-                boundingSphereTwo = boundingSphereTwo.Transform(turnMatrix);
 
                 boundingSphereThree = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 80);
                 Vector3 modifierThree = new Vector3(-5200.0f, 20900.0f, 2500.0f);
                 modifierThree = Vector3.Transform(modifierThree, world);
                 boundingSphereThree.Center = modifierThree;
-                boundingSphereThree = boundingSphereThree.Transform(turnMatrix);
 
                 boundingSphereFour = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 80);
                 Vector3 modifierFour = new Vector3(-5800.0f, 20700.0f, 17200.0f);
                 modifierFour = Vector3.Transform(modifierFour, world);
                 boundingSphereFour.Center = modifierFour;
-                boundingSphereFour = boundingSphereFour.Transform(turnMatrix);
 
                 boundingSphereFive = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 80);
                 Vector3 modifierFive = new Vector3(-5800.0f, 20700.0f, 29400.0f);
                 modifierFive = Vector3.Transform(modifierFive, world);
                 boundingSphereFive.Center = modifierFive;
-                boundingSphereFive = boundingSphereFive.Transform(turnMatrix);
 
                 boundingSphereSix = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 40);
                 Vector3 modifierSix = new Vector3(9100.0f, 12300.0f, 29400.0f);
                 modifierSix = Vector3.Transform(modifierSix, world);
                 boundingSphereSix.Center = modifierSix;
-                boundingSphereSix = boundingSphereSix.Transform(turnMatrix);
 
                 boundingSphereSeven = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 40);
                 Vector3 modifierSeven = new Vector3(9100.0f, 12300.0f, 20600.0f);
                 modifierSeven = Vector3.Transform(modifierSeven, world);
                 boundingSphereSeven.Center = modifierSeven;
-                boundingSphereSeven = boundingSphereSeven.Transform(turnMatrix);
 
                 boundingSphereEight = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 50);
                 Vector3 modifierEight = new Vector3(2500.0f, 15400.0f, 26700.0f);
                 modifierEight = Vector3.Transform(modifierEight, world);
                 boundingSphereEight.Center = modifierEight;
-                boundingSphereEight = boundingSphereEight.Transform(turnMatrix);
 
                 boundingSphereNine = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 20);
                 Vector3 modifierNine = new Vector3(9300.0f, 11700.0f, 12400.0f);
                 modifierNine = Vector3.Transform(modifierNine, world);
                 boundingSphereNine.Center = modifierNine;
-                boundingSphereNine = boundingSphereNine.Transform(turnMatrix);
 
                 boundingSphereTen = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 40);
                 Vector3 modifierTen = new Vector3(-18500.0f, 12300.0f, 29400.0f);
                 modifierTen = Vector3.Transform(modifierTen, world);
                 boundingSphereTen.Center = modifierTen;
-                boundingSphereTen = boundingSphereTen.Transform(turnMatrix);
 
                 boundingSphereEleven = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 40);
                 Vector3 modifierEleven = new Vector3(-19800.0f, 11300.0f, 20100.0f);
                 modifierEleven = Vector3.Transform(modifierEleven, world);
                 boundingSphereEleven.Center = modifierEleven;
-                boundingSphereEleven = boundingSphereEleven.Transform(turnMatrix);
 
                 boundingSphereTwelve = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 50);
                 Vector3 modifierTwelve = new Vector3(-10600.0f, 15400.0f, 26700.0f);
                 modifierTwelve = Vector3.Transform(modifierTwelve, world);
                 boundingSphereTwelve.Center = modifierTwelve;
-                boundingSphereTwelve = boundingSphereTwelve.Transform(turnMatrix);
 
                 boundingSphereThirteen = new BoundingSphere(world.Translation, sheyke.Meshes[0].BoundingSphere.Radius * 20);
                 Vector3 modifierThirteen = new Vector3(-18300.0f, 11700.0f, 12400.0f);
                 modifierThirteen = Vector3.Transform(modifierThirteen, world);
                 boundingSphereThirteen.Center = modifierThirteen;
-                boundingSphereThirteen = boundingSphereThirteen.Transform(turnMatrix);
 
                 if (ursaCannon >= 3)
                 {

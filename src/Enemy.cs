@@ -436,9 +436,8 @@ namespace Honor_in_Vengeance_II
             else
             {
                 direction = forward;
+                currentDirection = "forward";
             }
-
-            currentDirection = "forward";
 
             if (random.Next(5) == 0)
             {

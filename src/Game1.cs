@@ -699,8 +699,8 @@ namespace Honor_in_Vengeance_II
 
                 // This is read on every load-screen frame, so a device pulled out mid-menu also
                 // returns to the main menu. SaveDevice is only set once a device has been
-                // selected.
-                if (!GameData.SaveDevice.IsReady)
+                // selected, so until then the menu is where the screen goes.
+                if (GameData.SaveDevice == null || !GameData.SaveDevice.IsReady)
                 {
                     gameMode = "mainMenu";
                 }
@@ -2147,7 +2147,7 @@ namespace Honor_in_Vengeance_II
                     visuals.loadSaveGameColor = Color.Transparent;
                 }
 
-                if (!GameData.SaveDevice.IsReady)
+                if (GameData.SaveDevice == null || !GameData.SaveDevice.IsReady)
                 {
                     gameMode = "pauseMenu";
                 }
@@ -3117,11 +3117,12 @@ namespace Honor_in_Vengeance_II
         #region Functions
 
         /// <summary>
-        /// Respawns every enemy slot, including ones still alive, and adds the full slot count to
-        /// the alive tally.
+        /// Respawns every enemy slot, including ones still alive, and sets the alive tally to the
+        /// full slot count.
         /// </summary>
         private void SpawnEnemies()
         {
+            numOfAliveEnemies = 0;
             for (int i = 0; i < enemyList.Length; i++)
             {
                 enemyList[i].Spawn(random, ship.Position, level, i);
@@ -3781,6 +3782,7 @@ namespace Honor_in_Vengeance_II
                                     AudioManager.Play3DExplosionSoundEffect(enemyList[i].position, ship.Position);
                                 }
                                 
+                                numOfAliveEnemies--;
                                 enemyList[i].isActive = false;
                             }
                         }
@@ -4110,6 +4112,7 @@ namespace Honor_in_Vengeance_II
                                                 AudioManager.Play3DExplosionSoundEffect(enemyList[x].position, ship.Position);
                                             }
 
+                                            numOfAliveEnemies--;
                                             enemyList[x].isActive = false;
                                         }
                                     }

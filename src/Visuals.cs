@@ -1684,13 +1684,13 @@ namespace Honor_in_Vengeance_II
                                         writer.WriteLine(saveFilePlayerIsANoob);
                                     }
                                 });
+                            dataSaved = true;
+                            // Clearing this makes the next update re-read all three slots, so the
+                            // summary lines show the slot that was just chosen.
+                            preDataLoaded = false;
+                            saveFileNumOfEnemiesDestroyed = numOfEnemiesDestroyed;
+                            AudioManager.PlaySoundEffect("sfx_gamenotification");
                         }
-                        dataSaved = true;
-                        // Clearing this makes the next update re-read all three slots, so the
-                        // summary lines show the slot that was just chosen.
-                        preDataLoaded = false;
-                        saveFileNumOfEnemiesDestroyed = numOfEnemiesDestroyed;
-                        AudioManager.PlaySoundEffect("sfx_gamenotification");
                         aButtonDown = 0;
                     }
                 }

@@ -69,6 +69,11 @@ namespace SpaceShooter.Tests
                 Vector3 hull = Private(typeof(CapitalShip), transport, "boundingSphereTwo").Center;
                 Assert.True(BoltHits(bolts, hull + new Vector3(0, 600, 20000), Vector3.Forward, transport.MorenaCollisionCheck));
 
+                // Turning, the spheres stay where the hull's offsets put them.
+                transport.toTurnTimer = 0;
+                transport.Update(Update, 0, morena, sheyKe);
+                Assert.Equal(Vector3.Transform(new Vector3(-28400, 7900, -800), transport.World), Private(typeof(CapitalShip), transport, "boundingSphereTwo").Center);
+
                 CapitalShip ursa = new CapitalShip();
                 ursa.Spawn(new Random(1), false, true, 3, 2);
                 ursa.Update(Update, 0, morena, sheyKe);
@@ -176,6 +181,14 @@ namespace SpaceShooter.Tests
                 enemy.UpdateMovement(random);
                 Assert.Equal(0.9f, enemy.thrust);
                 Assert.Equal(0, enemy.accelerateEscape);
+
+                // A spawn faces forward (toward the player), right or left, and its turns start
+                // from that heading.
+                for (int spawn = 0; spawn < 20; spawn++)
+                {
+                    enemy.Spawn(random, ShipStart, 1, 0);
+                    Assert.Equal(enemy.direction == Vector3.Right ? "right" : enemy.direction == Vector3.Left ? "left" : "forward", enemy.currentDirection);
+                }
 
                 Ally ally = new Ally();
                 ally.Spawn(random, ShipStart, 0, Vector3.Forward);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Honor_in_Vengeance_II;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -133,6 +134,25 @@ namespace SpaceShooter.Tests
                 Ally[] allies = game.Get<Ally[]>("allyList");
                 Func<Ally[]> flying = () => allies.Where(ally => ally.isActive).ToArray();
                 Assert.All(flying(), ally => Assert.True(ally.followingPlayer));
+
+                // Up lifts each wingman in formation toward a height drawn at random, here the
+                // higher one; Up again, with the lower one drawn, leaves it where it is.
+                FieldInfo random = typeof(Ally).GetField("random", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo height = typeof(Ally).GetField("yOffset", BindingFlags.NonPublic | BindingFlags.Instance);
+                for (int i = 0; i < allies.Length; i++)
+                {
+                    random.SetValueDirect(__makeref(allies[i]), new Random(2));
+                }
+                game.Hold(Keys.Up);
+                game.Frames(60);
+                game.Release(Keys.Up);
+                game.Frames(2);
+                float[] held = allies.Select(ally => (float)height.GetValue(ally)).ToArray();
+                Assert.All(held, offset => Assert.True(offset > 700));
+                game.Hold(Keys.Up);
+                game.Frames(20);
+                game.Release(Keys.Up);
+                Assert.Equal(held, allies.Select(ally => (float)height.GetValue(ally)));
 
                 game.Press(Keys.A, 1);
                 Assert.Contains(Sound.ActiveCues(), cue => cue.Name.EndsWith("breakformation"));

@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using EasyStorage;
 using Honor_in_Vengeance_II;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -47,8 +50,29 @@ namespace SpaceShooter.Tests
 
                 game.Press(Keys.P);
                 game.Press(Keys.Down);
+                // With no storage device set, the save screen goes back to the pause menu.
+                IAsyncSaveDevice device = GameData.SaveDevice;
+                GameData.SaveDevice = null;
+                game.Press(Keys.Enter);
+                Assert.Equal("pauseMenu", game.Mode);
+                GameData.SaveDevice = device;
                 game.Press(Keys.Enter);
                 Assert.Equal("saveGame", game.Mode);
+                game.Until(() => game.Get<Color>("visuals", "loadSaveGameColor") == Color.White, 100, "the save screen");
+                game.Press("DPadDown");
+
+                // A device that is no longer ready when A is released saves nothing and reports
+                // nothing.
+                VirtualGamePad.Set("A", 1);
+                game.Frames(3);
+                GameData.SaveDevice = new SaveDevice();
+                VirtualGamePad.Set("A", 0);
+                game.Frames(1);
+                Assert.False(game.Get<bool>("visuals", "dataSaved"));
+                Assert.DoesNotContain(Sound.ActiveCues(), cue => cue.Name == "sfx_gamenotification");
+                Assert.Equal("pauseMenu", game.Mode);
+                GameData.SaveDevice = device;
+                game.Press(Keys.Enter);
                 game.Until(() => game.Get<Color>("visuals", "loadSaveGameColor") == Color.White, 100, "the save screen");
                 game.Press("DPadDown");
                 game.Press("A");
@@ -74,8 +98,15 @@ namespace SpaceShooter.Tests
                 Assert.Equal("mainMenu", game.Mode);
                 Assert.Contains(Sound.ActiveCues(), cue => cue.Name == "sfx_powerupactivationfailed");
 
-                game.Press(Keys.Up);
+                // Behind it, before the storage device is chosen, Load Game stays on the menu.
                 Guide.IsTrialMode = false;
+                GameData.SaveDevice = null;
+                typeof(Game1).GetField("storageConfigured", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game.Game, 1);
+                game.Press(Keys.Enter);
+                Assert.Equal("mainMenu", game.Mode);
+                typeof(Game1).GetField("storageConfigured", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game.Game, 0);
+
+                game.Press(Keys.Up);
                 game.LoadSlotOne();
                 Assert.True(game.Get<bool>("visuals", "dataLoaded"));
                 Assert.True(Awards.awardEight100Enemies);
@@ -124,6 +155,38 @@ namespace SpaceShooter.Tests
                 game.Frames(2);
                 game.Press("B");
                 game.Until(() => game.Mode == "mainMenu", 200, "the menu");
+            }
+        }
+
+        [Fact]
+        public void AtLevelOneTheFightersTallyFollowsTowerCrashesAndRetriesAndDeathSendsTheWingmenBack()
+        {
+            using (GameDriver game = GameDriver.Continue("1 12 ghoul 120 0 0 True True False False False 0"))
+            {
+                Enemy[] enemies = game.Get<Enemy[]>("enemyList");
+                Ally[] allies = game.Get<Ally[]>("allyList");
+                Func<int> tally = () => game.Get<int>("numOfAliveEnemies");
+                game.Frames(2);
+                Assert.Equal(enemies.Count(enemy => enemy.isActive), tally());
+
+                // A fighter with its last point of health flown into the tower's leg.
+                BoundingSphere leg = (BoundingSphere)typeof(LevelScenery).GetField("lookoutTowerSphereFifteen", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                enemies[0].position = leg.Center;
+                enemies[0].health = 1;
+                game.Until(() => !enemies[0].isActive, 5, "the crash");
+                Assert.Equal(enemies.Count(enemy => enemy.isActive), tally());
+
+                // At the player's death the wingmen back off for ten updates, then fly free.
+                Ship(game).health = 0;
+                game.Frames(1);
+                Assert.All(allies, ally => Assert.True(ally.followingPlayer && ally.refreshMovements && ally.thrust < 0));
+                game.Until(() => allies.All(ally => !ally.followingPlayer), 20, "free flight");
+
+                // The retry's new wave is counted once.
+                game.Frames(2);
+                Retry(game);
+                game.Until(() => game.Mode == "gameMode" && !game.Get<bool>("transitionGameReset"), 300, "the end of the fade");
+                Assert.Equal(enemies.Count(enemy => enemy.isActive), tally());
             }
         }
 
