@@ -100,11 +100,12 @@ namespace SpaceShooter.Tests
 
                 // Behind it, before the storage device is chosen, Load Game stays on the menu.
                 Guide.IsTrialMode = false;
+                FieldInfo storageConfigured = typeof(Game1).GetField("storageConfigured", BindingFlags.NonPublic | BindingFlags.Instance);
                 GameData.SaveDevice = null;
-                typeof(Game1).GetField("storageConfigured", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game.Game, 1);
+                storageConfigured.SetValue(game.Game, 1);
                 game.Press(Keys.Enter);
                 Assert.Equal("mainMenu", game.Mode);
-                typeof(Game1).GetField("storageConfigured", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game.Game, 0);
+                storageConfigured.SetValue(game.Game, 0);
 
                 game.Press(Keys.Up);
                 game.LoadSlotOne();
