@@ -464,15 +464,6 @@ namespace Honor_in_Vengeance_II
                 thrust = 0.9f;
             }
 
-            if (name == "glider")
-            {
-                thrust += 0.5f;
-            }
-            if (name == "xarian")
-            {
-                thrust -= 0.2f;
-            }
-
             speedTimer = random.Next(200, 600);
             directionTimer = random.Next(50, 250);
 
@@ -494,6 +485,8 @@ namespace Honor_in_Vengeance_II
             isActive = true;
 
             resetDirectionTimer = false;
+            changeDirection = 0;
+            accelerateEscape = 0;
             canon = 1;
 
             //level 1 has cobras and xarians
@@ -525,6 +518,15 @@ namespace Honor_in_Vengeance_II
                 {
                     name = "xarian";
                 }
+            }
+
+            if (name == "glider")
+            {
+                thrust += 0.5f;
+            }
+            if (name == "xarian")
+            {
+                thrust -= 0.2f;
             }
 
             

@@ -1296,6 +1296,7 @@ namespace Honor_in_Vengeance_II
                     if (LevelScenery.JammerRayCollisionCheck(hudRay))
                     {
                         enemyInFireingRange = true;
+                        enemyToAssignMissle = 0;
                         bulletFireDirection = LevelScenery.targetedJammerPosition - ship.Position;
                         bulletFireDirection.Normalize();
 
@@ -2231,7 +2232,8 @@ namespace Honor_in_Vengeance_II
                         // it opens the final save.
                         if (StoryManager.currentCheckpoint != 35)
                         {
-                            // The level only goes up to 3. Unlocks follow the level just reached.
+                            // The level only goes up to 3. Unlocks follow the level just reached,
+                            // and a replayed level does not lower them.
                             if (level <= 2)
                             {
                                 level++;
@@ -2247,8 +2249,10 @@ namespace Honor_in_Vengeance_II
                                 StoryManager.currentCheckpoint = 31;
                             }
 
-                            // Unlocks are set equal to the new level.
-                            levelsUnlocked = level;
+                            if (level > levelsUnlocked)
+                            {
+                                levelsUnlocked = level;
+                            }
                             ship.health = healthFillUp;
                             ResetGame(false);
                             ship.Reset();
@@ -2736,9 +2740,9 @@ namespace Honor_in_Vengeance_II
                             allyCollisionSphere = new BoundingSphere(allyList[i].position, ghoul.Meshes[0].BoundingSphere.Radius * 37);
                             allyCollisionSphere.Center = allyList[i].position + Vector3.Up * 400;
 
-                            // Player bolts also vanish on allies. The ally is not hurt, but the
-                            // shot is still blocked.
-                            if (allyCollisionSphere.Intersects(boltBoundingSphere))
+                            // Player bolts also vanish on living allies. The ally is not hurt,
+                            // but the shot is still blocked.
+                            if (allyList[i].isActive && allyCollisionSphere.Intersects(boltBoundingSphere))
                             {
                                 boltHits = 1;
                             }
@@ -2976,12 +2980,14 @@ namespace Honor_in_Vengeance_II
                     UpdateExplosions(gameTime, missile.position);                   
                     AudioManager.Play3DSoundEffect("spacesfx_missileexplode", missileList[i].position, ship.Position);
                     missileList.RemoveAt(i);
+                    i--;
                 }
 
                 else if (missileHit == 1)
                 {
                     AudioManager.Play3DSoundEffect("spacesfx_missileexplode", missileList[i].position, ship.Position);
                     missileList.RemoveAt(i);
+                    i--;
                 }
             }
         }
@@ -4206,6 +4212,7 @@ namespace Honor_in_Vengeance_II
                                     blowUp = new Vector3(-3500, -4000, -6000);
                                     blowUp = Vector3.Transform(blowUp, capitalList[i].World);
                                     UpdateBiggestExplosions(gameTime, blowUp);
+                                    timeToNextProjectile = TimeSpan.Zero;
                                     blowUp = new Vector3(-11000, -4100, 6000);
                                     blowUp = Vector3.Transform(blowUp, capitalList[i].World);
                                     UpdateBiggestExplosions(gameTime, blowUp);
@@ -4460,6 +4467,7 @@ namespace Honor_in_Vengeance_II
                                     blowUp = new Vector3(-3500, -4000, -6000);
                                     blowUp = Vector3.Transform(blowUp, capitalList[i].World);
                                     UpdateBiggestExplosions(gameTime, blowUp);
+                                    timeToNextProjectile = TimeSpan.Zero;
                                     blowUp = new Vector3(-11000, -4100, 6000);
                                     blowUp = Vector3.Transform(blowUp, capitalList[i].World);
                                     UpdateBiggestExplosions(gameTime, blowUp);

@@ -211,11 +211,14 @@ namespace SpaceShooter.Tests
             }
         }
 
-        [Fact]
-        public void AFinishedMissionEvaluatesTheAwardsAndAGoesToTheNextLevel()
+        [Theory]
+        [InlineData(1, 2)]
+        [InlineData(3, 3)]
+        public void AFinishedMissionEvaluatesTheAwardsAndAGoesToTheNextLevel(int unlocked, int unlockedAfter)
         {
-            // At checkpoint 15 the mission ends with voice-over 5.
-            using (GameDriver game = GameDriver.Continue("1 15 ghoul 120 40 90 True True False False False 0"))
+            // At checkpoint 15 the mission ends with voice-over 5; a replay with all three levels
+            // unlocked keeps them.
+            using (GameDriver game = GameDriver.Continue(unlocked + " 15 ghoul 120 40 90 True True False False False 0"))
             {
                 game.Until(() => game.Mode == "missionAccomplished", 300, "the results screen");
                 game.Frames(2);
@@ -226,7 +229,7 @@ namespace SpaceShooter.Tests
                 game.Press("A");
                 game.Until(() => game.Mode == "gameMode" && !game.Get<bool>("transitionMissionToGame"), 200, "level two");
                 Assert.Equal(2, game.Get<int>("level"));
-                Assert.Equal(2, game.Get<int>("levelsUnlocked"));
+                Assert.Equal(unlockedAfter, game.Get<int>("levelsUnlocked"));
                 // Level two opens at 21, which moves on to 22 at once and to 23 when voice-over 6
                 // ends.
                 Assert.InRange(StoryManager.currentCheckpoint, 22, 23);
