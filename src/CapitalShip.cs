@@ -201,7 +201,7 @@ namespace Honor_in_Vengeance_II
             }
 
             // Once the ship passes Z = -900000, the fade drops from 1 to 0 over about 100 frames.
-            if (position.Z <= -900000.0f && StoryManager.currentCheckpoint >= 24 && ursaFade > 0)
+            if (position.Z <= -900000.0f && StoryManager.currentCheckpoint >= 24 && ursaFade != 0)
             {
                 ursaFade = MathHelper.Max(ursaFade - 0.01f, 0);
             }
