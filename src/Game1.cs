@@ -122,7 +122,7 @@ namespace Honor_in_Vengeance_II
         /// <summary>
         /// A fixed pool of 150 fighters, reused by respawning instead of reallocating.
         /// </summary>
-        Enemy[] enemyList = new Enemy[150];
+        Enemy[] enemyList = new Enemy[startingEnemies];
         List<Matrix> enemyWorldList = new List<Matrix>();
 
         Ally[] allyList = new Ally[2];
@@ -1581,13 +1581,13 @@ namespace Honor_in_Vengeance_II
 
                                 if (enemyInAllyFiringRange != null && StoryManager.currentCheckpoint != 22)
                                 {
-                                    double secondsAlly;
-                                    secondsAlly = gameTime.TotalGameTime.TotalMilliseconds;
+                                    double millisecondsAlly;
+                                    millisecondsAlly = gameTime.TotalGameTime.TotalMilliseconds;
 
                                     // Each ally fires at most every 150 ms. The muzzle offset
                                     // depends on the pilot number and is turned into world space
                                     // by the ally's matrix.
-                                    if (secondsAlly - allyList[ally].lastAllyBulletTime > 150.0f)
+                                    if (millisecondsAlly - allyList[ally].lastAllyBulletTime > 150.0f)
                                     {
                                         Vector3 allyBulletSpawnPos;
                                         allyBulletSpawnPos = Vector3.Zero;
@@ -1604,7 +1604,7 @@ namespace Honor_in_Vengeance_II
 
                                         allyBulletSpawnPos = Vector3.Transform(allyBulletSpawnPos, allyList[ally].World);
                                         Laserbolts.setup_and_fire(allyBulletSpawnPos, allyList[ally].direction, Color.Green, 3000.0f, false, false, true);
-                                        allyList[ally].lastAllyBulletTime = secondsAlly;
+                                        allyList[ally].lastAllyBulletTime = millisecondsAlly;
                                         AudioManager.Play3DSoundEffect("spacesfx_mediumlaser", allyList[ally].position, ship.Position);
                                     }
                                 }
@@ -1619,10 +1619,10 @@ namespace Honor_in_Vengeance_II
                                 {
                                     if (capitalList[i].name == "morena" && capitalList[i].MorenaRayCollisionCheck(allyList[ally].allyRay))
                                     {
-                                        double secondsAlly;
-                                        secondsAlly = gameTime.TotalGameTime.TotalMilliseconds;
+                                        double millisecondsAlly;
+                                        millisecondsAlly = gameTime.TotalGameTime.TotalMilliseconds;
 
-                                        if (secondsAlly - allyList[ally].lastAllyBulletTime > 150.0f)
+                                        if (millisecondsAlly - allyList[ally].lastAllyBulletTime > 150.0f)
                                         {
                                             // At checkpoint 24 the two allies alternate shots at
                                             // the capital ship, so they do not both fire in the
@@ -1644,7 +1644,7 @@ namespace Honor_in_Vengeance_II
 
                                                 allyBulletSpawnPos = Vector3.Transform(allyBulletSpawnPos, allyList[ally].World);
                                                 Laserbolts.setup_and_fire(allyBulletSpawnPos, allyList[ally].direction, Color.Green, 3000.0f, false, false, true);
-                                                allyList[ally].lastAllyBulletTime = secondsAlly;
+                                                allyList[ally].lastAllyBulletTime = millisecondsAlly;
                                                 allyList[ally].isFireing = true;
                                                 AudioManager.Play3DSoundEffect("spacesfx_mediumlaser", allyList[ally].position, ship.Position);
                                             }
@@ -1706,13 +1706,13 @@ namespace Honor_in_Vengeance_II
 
                         if (intersection != null)
                         {
-                            double secondsEnemy;
-                            secondsEnemy = gameTime.TotalGameTime.TotalMilliseconds;
+                            double millisecondsEnemy;
+                            millisecondsEnemy = gameTime.TotalGameTime.TotalMilliseconds;
 
                             // Each enemy fires at most every 350 ms, and only while the player's
                             // large sphere is on its nose ray. Checkpoint 22 is exempt from enemy
                             // fire.
-                            if (secondsEnemy - enemyList[x].lastBulletTime > 350.0f && StoryManager.currentCheckpoint != 22)
+                            if (millisecondsEnemy - enemyList[x].lastBulletTime > 350.0f && StoryManager.currentCheckpoint != 22)
                             {
                                 Vector3 enemyBulletSpawnPos;
                                 enemyBulletSpawnPos = Vector3.Zero;
@@ -1768,7 +1768,7 @@ namespace Honor_in_Vengeance_II
                                     enemyList[x].canon = 1;
                                 }
 
-                                enemyList[x].lastBulletTime = secondsEnemy;
+                                enemyList[x].lastBulletTime = millisecondsEnemy;
                             }
                         }
 
@@ -4372,16 +4372,16 @@ namespace Honor_in_Vengeance_II
                                 {
                                     if ((capitalList[i].justTurned == false && ship.Position.X <= capitalList[i].position.X) || (capitalList[i].justTurned == true && ship.Position.X >= capitalList[i].position.X) || capitalList[i].toTurnTimer <= 0)
                                     {
-                                        double secondsEnemy;
-                                        secondsEnemy = gameTime.TotalGameTime.TotalMilliseconds;
+                                        double millisecondsEnemy;
+                                        millisecondsEnemy = gameTime.TotalGameTime.TotalMilliseconds;
 
                                         // Every cannon shares one 100 ms fire limit, and each shot
                                         // moves on to the next cannon value.
-                                        if (secondsEnemy - lastEnemyBulletTime > 100.0f)
+                                        if (millisecondsEnemy - lastEnemyBulletTime > 100.0f)
                                         {
                                             Laserbolts.setup_and_fire(canonPosition, bulletFireDirection, Color.Red, 4000.0f, false, true, false);
                                             AudioManager.Play3DSoundEffect("spacesfx_enemylaser3", canonPosition, ship.Position);
-                                            lastEnemyBulletTime = secondsEnemy;
+                                            lastEnemyBulletTime = millisecondsEnemy;
                                             capitalList[i].ursaCannon++;
                                         }
                                     }
