@@ -1615,18 +1615,18 @@ namespace Honor_in_Vengeance_II
                     if (currentGamePadState.Buttons.A == ButtonState.Released)
                     {
                         dataSaved = false;
-                        string itemToLoad = GameData.saveOne;
+                        string itemToSave = GameData.saveOne;
                         if (selectedLoadSaveItem == 1)
                         {
-                            itemToLoad = GameData.saveOne;
+                            itemToSave = GameData.saveOne;
                         }
                         else if (selectedLoadSaveItem == 2)
                         {
-                            itemToLoad = GameData.saveTwo;
+                            itemToSave = GameData.saveTwo;
                         }
                         else if (selectedLoadSaveItem == 3)
                         {
-                            itemToLoad = GameData.saveThree;
+                            itemToSave = GameData.saveThree;
                         }
 
                         if (GameData.SaveDevice.IsReady)
@@ -1634,7 +1634,7 @@ namespace Honor_in_Vengeance_II
                             // SaveAsync returns before the stream delegate has necessarily run.
                             // The parameter values captured here are written, and the power-up and
                             // award fields are read at whatever moment the delegate executes.
-                            GameData.SaveDevice.SaveAsync(GameData.containerName, itemToLoad,
+                            GameData.SaveDevice.SaveAsync(GameData.containerName, itemToSave,
                                 delegate(Stream stream)
                                 {
                                     using (StreamWriter writer = new StreamWriter(stream))
