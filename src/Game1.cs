@@ -2993,12 +2993,11 @@ namespace Honor_in_Vengeance_II
         }
 
         /// <summary>
-        /// Moves the position along the direction by the given distance. Despite the parameter
-        /// name, the direction is a plain vector.
+        /// Moves the position along the direction by the given distance.
         /// </summary>
-        private void MoveForward(ref Vector3 position, Vector3 rotationQuat, float speed)
+        private void MoveForward(ref Vector3 position, Vector3 direction, float speed)
         {
-            position += rotationQuat * speed;
+            position += direction * speed;
         }
 
         /// <summary>
@@ -3101,21 +3100,21 @@ namespace Honor_in_Vengeance_II
         private void UpdateSmokePlume(Vector3 position, Vector3 offset, bool isPlayer)
         {
             Vector3 velocity = Vector3.Zero;
-            Vector3 position2;
+            Vector3 particlePosition;
 
             if (isPlayer == false)
             {
-                position2 = position;
-                position2 += offset;
-                smokePlumeParticles.AddParticle(position2, velocity);
+                particlePosition = position;
+                particlePosition += offset;
+                smokePlumeParticles.AddParticle(particlePosition, velocity);
             }
 
             if (isPlayer == true)
             {
-                position2 = offset;
-                position2 = Vector3.Transform(position2, ship.World);
+                particlePosition = offset;
+                particlePosition = Vector3.Transform(particlePosition, ship.World);
 
-                smokePlumeParticles.AddParticle(position2, velocity);
+                smokePlumeParticles.AddParticle(particlePosition, velocity);
             }
         }
         
