@@ -499,12 +499,11 @@ namespace Honor_in_Vengeance_II
             right = Vector3.Cross(direction, Up);
             Up = Vector3.Cross(right, direction);
 
-            float magnitude = thrust;
-            // Velocity target is thrust times 24000 along the heading. A negative thrust during
+            // The force is thrust times 24000 along the heading. A negative thrust during
             // fall-back pushes backwards.
-            Vector3 velocity = (direction * magnitude) * 24000;
+            Vector3 force = (direction * thrust) * 24000;
 
-            Vector3 acceleration = velocity / 1;
+            Vector3 acceleration = force / 1;
 
             Velocity += acceleration * amt;
             // 3% damping each frame, applied whatever the frame time, so the top speed depends on
@@ -781,8 +780,7 @@ namespace Honor_in_Vengeance_II
         /// </summary>
         public void UpdateRadar(Vector3 playerPosition)
         {
-            Vector2 testVector = new Vector2(position.X - playerPosition.X, position.Z - playerPosition.Z);
-            radarPosition = testVector;
+            radarPosition = new Vector2(position.X - playerPosition.X, position.Z - playerPosition.Z);
             radarPosition /= 1000;
             radarPosition += new Vector2(1020f, 180);
 
@@ -828,16 +826,16 @@ namespace Honor_in_Vengeance_II
 
                 // Positive means the player is to this wingman's right. A value of exactly 0.1
                 // sets neither flag.
-                float test = Vector3.Dot(directionToPlayer, world.Right);
+                float playerSide = Vector3.Dot(directionToPlayer, world.Right);
 
                 if (distance.HasValue)
                 {
-                    if (test > 0.1f)
+                    if (playerSide > 0.1f)
                     {
                         addZ = true;
                     }
 
-                    if (test < 0.1f)
+                    if (playerSide < 0.1f)
                     {
                         subtractZ = true;
                     }

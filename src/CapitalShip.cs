@@ -257,8 +257,8 @@ namespace Honor_in_Vengeance_II
                 }
             }
 
-            Vector3 results = thrusters / 1;
-            Velocity += results * elapsed;
+            Vector3 acceleration = thrusters / 1;
+            Velocity += acceleration * elapsed;
             // The 0.97 damping per frame caps speed. At steady state v = 0.97(v + a·dt), so v ≈
             // 32.3·a·dt. For example, thrust 0.5 gives a = 12000, and at dt = 1/60 that is about
             // 6470 units/s.
@@ -284,10 +284,7 @@ namespace Honor_in_Vengeance_II
                 boundingSphereOne.Center = modifierOne;
 
                 boundingSphereTwo = new BoundingSphere(position, morena.Meshes[0].BoundingSphere.Radius * 50);
-                float x = -28400.0f;
-                float y = 7900.0f;
-                float z = -800.0f;
-                Vector3 modifierTwo = new Vector3(x, y, z);
+                Vector3 modifierTwo = new Vector3(-28400.0f, 7900.0f, -800.0f);
                 modifierTwo = Vector3.Transform(modifierTwo, world);
                 boundingSphereTwo.Center = modifierTwo;
 
@@ -634,8 +631,7 @@ namespace Honor_in_Vengeance_II
             }
         }
         /// <summary>
-        /// Returns false for any ship not named "morena"... rather, for any ship not named
-        /// "sheyke". Hit distance is ignored.
+        /// Returns false for any ship not named "sheyke". Hit distance is ignored.
         /// </summary>
         public bool SheyKeRayCollisionCheck(Ray incomingRay)
         {

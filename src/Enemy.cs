@@ -196,15 +196,13 @@ namespace Honor_in_Vengeance_II
             right = Vector3.Cross(direction, Up);
             Up = Vector3.Cross(right, direction);
             
-            float newTrust;
-            newTrust = enemyThrust;
             // Thrust 1.0 gives 24000 units/s². Because the 0.97 damping is applied per call, top
             // speed depends on frame rate: at 60 fps velocity settles near 0.97 * 400 / 0.03,
             // about 12,900 units/s.
-            Vector3 acceleration = newTrust * 24000.0f * direction; 
+            Vector3 force = enemyThrust * 24000.0f * direction; 
             // Dividing by 1.0 leaves the value unchanged, as for a unit mass.
-            Vector3 inertialGravitationalForceAcceleration = acceleration / 1.0f;
-            Velocity += inertialGravitationalForceAcceleration * elapsedTime;
+            Vector3 acceleration = force / 1.0f;
+            Velocity += acceleration * elapsedTime;
             Velocity *= 0.97f;
             position += (Velocity * elapsedTime);
             
