@@ -29,7 +29,7 @@ namespace Honor_in_Vengeance_II
             public Vector3 direction;
             public bool alive;
             public float bolt_speed;
-            public float distance_travelled;
+            public float distance_travelled_squared;
             public bool first_frame;
             public bool playersBolt;
             public bool enemysBolt;
@@ -44,9 +44,9 @@ namespace Honor_in_Vengeance_II
                     // Squared distance avoids a square root. 4.000025E+10 is the square of about
                     // 200000.6, so a bolt dies once it is roughly 200000 units from where it was
                     // fired.
-                    distance_travelled = Vector3.DistanceSquared(start_position, world_matrix.Translation);
+                    distance_travelled_squared = Vector3.DistanceSquared(start_position, world_matrix.Translation);
                     
-                    if (distance_travelled < 4.000025E+10f)
+                    if (distance_travelled_squared < 4.000025E+10f)
                     {
                         first_frame = false;
 

@@ -39,24 +39,24 @@ namespace Honor_in_Vengeance_II
                 // Time left over from the last frame is carried in. Example: at 60 per second with
                 // 1/30 s frames, the first frame emits one particle and keeps 1/60 s; every later
                 // frame emits two.
-                float particlesToEmit = timeLeftOver + dt;
-                float timeSinceLastParticle = -timeLeftOver;
+                float timeToSpend = timeLeftOver + dt;
+                float particleTime = -timeLeftOver;
 
-                while (particlesToEmit > timeBetweenParticles)
+                while (timeToSpend > timeBetweenParticles)
                 {
-                    timeSinceLastParticle += timeBetweenParticles;
-                    particlesToEmit -= timeBetweenParticles;
+                    particleTime += timeBetweenParticles;
+                    timeToSpend -= timeBetweenParticles;
 
                     // mu is the fraction of this frame at which the particle is due, which places
                     // it along the segment between the old and new positions.
-                    float mu = timeSinceLastParticle / dt;
+                    float mu = particleTime / dt;
 
                     Vector3 pos = Vector3.Lerp(previousPosition, newPosition, mu);
 
                     particleSystem.AddParticle(pos, velocity);
                 }
 
-                timeLeftOver = particlesToEmit;
+                timeLeftOver = timeToSpend;
             }
 
             previousPosition = newPosition;

@@ -52,7 +52,7 @@ namespace ChaseCameraSample
         Matrix projection;
 
         // Camera parameters.
-        float aspectRatio = 1.3333334f;
+        float aspectRatio = 4.0f / 3.0f;
         float fieldOfView = MathHelper.ToRadians(45.0f);
         float nearPlaneDistance = 1.0f;
         float farPlaneDistance = 10000.0f;
