@@ -15,7 +15,7 @@ namespace SpaceShooter.Tests
     /// The title screen, the menus, the new game pages, the wingman command, objectives and hints,
     /// the pause menu and the screen transitions, each played through Game1.
     /// </summary>
-    public class MenuJobTests
+    public class MenuPlayTests
     {
         [Fact]
         public void StartOnThePadMakesItTheControllerSignsInAndClearsThePrompt()

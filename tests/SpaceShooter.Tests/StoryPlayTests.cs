@@ -14,7 +14,7 @@ namespace SpaceShooter.Tests
     /// The intro, flight, the three levels' stories and the sound, each through Game1 as a player
     /// reaches it. The stories start from a save file at a checkpoint.
     /// </summary>
-    public class StoryJobTests
+    public class StoryPlayTests
     {
         static GameDriver ContinueFrom(int checkpoint)
         {

@@ -18,7 +18,7 @@ namespace SpaceShooter.Tests
     /// played through Game1. All but the save start from a slot's file loaded behind the trial
     /// check and continued through the level page's checkpoint item.
     /// </summary>
-    public class SaveJobTests
+    public class SavePlayTests
     {
         static Ship Ship(GameDriver game)
         {
